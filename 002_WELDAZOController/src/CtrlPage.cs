@@ -1,0 +1,426 @@
+using System;
+using System.Collections;
+using System.Data;
+using System.Web;
+using System.Web.Security;
+using System.Web.UI;
+using System.Text;
+using System.Collections.Generic;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using System.Web.UI.HtmlControls;
+
+namespace WELDAZO.Controller
+{
+    public class CtrlPage
+    {
+        public const string MenuIDName = "MenuID";
+
+        public static string EncryptCodeWebParamName
+        {
+            get { return "__CODE"; }
+        }
+        public static string ParseEncryptedQueryString(string _CurrentPlainQueryString)
+        {
+            if (string.IsNullOrEmpty(_CurrentPlainQueryString)) return string.Empty;
+            return System.Web.HttpUtility.UrlEncode(CtrlEncryption.Get3DESEncryptedText(_CurrentPlainQueryString));
+        }
+        public static string ParseEncryptedQueryStringWithName(string _CurrentPlainQueryString)
+        {
+            return EncryptCodeWebParamName + "=" + ParseEncryptedQueryString(_CurrentPlainQueryString);
+        }
+        public static System.Collections.Specialized.NameValueCollection ParseDecryptedQueryString(string _CurrentEncryptedWebParam)
+        {
+            if (!string.IsNullOrEmpty(_CurrentEncryptedWebParam))
+            {
+                try
+                {
+                    return System.Web.HttpUtility.ParseQueryString(System.Web.HttpUtility.UrlDecode(CtrlEncryption.Get3DESDecryptedText(_CurrentEncryptedWebParam)));
+                }
+                catch { }
+            }
+            return new System.Collections.Specialized.NameValueCollection();
+        }
+
+        static void _WriteToClient(string HtmlContent, string ContentType, System.Text.Encoding FileHeaderEncoding, string AsFileName)
+        {
+            if (Request.UserAgent.ToUpper().Contains("IE")) AsFileName = System.Web.HttpUtility.UrlEncode(AsFileName);
+            System.Web.HttpContext.Current.Response.Clear();
+            System.Web.HttpContext.Current.Response.Buffer = true;
+            System.Web.HttpContext.Current.Response.HeaderEncoding = FileHeaderEncoding;
+            System.Web.HttpContext.Current.Response.ContentType = ContentType;
+            System.Web.HttpContext.Current.Response.ContentEncoding = FileHeaderEncoding;
+            System.Web.HttpContext.Current.Response.AddHeader("Content-Disposition", "attachment; filename=" + AsFileName);
+            System.Web.HttpContext.Current.Response.Write(HtmlContent);
+            System.Web.HttpContext.Current.Response.End();
+        }
+        public static void WriteToClient(string HtmlContent, string ContentType, System.Text.Encoding FileHeaderEncoding, string AsFileName)
+        {
+            _WriteToClient(HtmlContent, ContentType, FileHeaderEncoding, AsFileName);
+        }
+        public static void WriteToClient(string HtmlContent, string ContentType, string AsFileName)
+        {
+            System.Text.Encoding FileHeaderEncoding = System.Text.Encoding.UTF8;
+            _WriteToClient(HtmlContent, ContentType, FileHeaderEncoding, AsFileName);
+        }
+        public static void WriteToClientAsExcel(string HtmlContent, System.Text.Encoding FileHeaderEncoding, string AsFileName)
+        {
+            _WriteToClient(HtmlContent, "application/ms-excel", FileHeaderEncoding, AsFileName);
+        }
+        public static void WriteToClientAsExcel(string HtmlContent, string AsFileName)
+        {
+            System.Text.Encoding FileHeaderEncoding = System.Text.Encoding.UTF8;
+            _WriteToClient(HtmlContent, "application/ms-excel", FileHeaderEncoding, AsFileName);
+        }
+        public static HttpContext Current
+        {
+            get { return HttpContext.Current; }
+            set { HttpContext.Current = value; }
+        }
+        public static HttpResponse Response
+        {
+            get { return Current.Response; }
+        }
+        public static HttpRequest Request
+        {
+            get { return Current.Request; }
+        }
+        public static System.Web.SessionState.HttpSessionState Session
+        {
+            get { return Current.Session; }
+        }
+        public static string CurrentPageName
+        {
+            get
+            {
+                return System.IO.Path.GetFileName(System.Web.HttpContext.Current.Request.PhysicalPath);
+            }
+        }
+        public static string CurrentDirectoryPath
+        {
+            get
+            {
+                return System.IO.Path.GetDirectoryName(System.Web.HttpContext.Current.Request.PhysicalPath);
+            }
+        }
+        public static string GetHttpRootPath()
+        {
+            string vDirName;
+            string port;
+            vDirName = System.Web.HttpContext.Current.Request.ApplicationPath;
+            port = System.Web.HttpContext.Current.Request.Url.Port.ToString();
+            if (vDirName != "/")
+            {
+                vDirName = vDirName + "/";
+            }
+            if (port == "80")
+            {
+                port = string.Empty;
+            }
+            else
+            {
+                port = ":" + port;
+            }
+            return "http://" + System.Web.HttpContext.Current.Request.Url.Host + port + vDirName;
+        }
+        public static string AbsoluteUri
+        {
+            get
+            {
+                return Request.Url.AbsoluteUri;
+            }
+        }
+        public static string CurrentAbsoluteUriWithoutParameter
+        {
+            get
+            {
+                return string.Format("{0}://{1}{2}", Request.Url.Scheme, Request.Url.Authority, Request.Url.LocalPath);
+            }
+        }
+        public static ExecuteMode CurrentExecuteMode
+        {
+            get
+            {
+                switch (GetX.Val["mode"])
+                {
+                    case "add": return ExecuteMode.Add;
+                    case "edit": return ExecuteMode.Edit;
+                    case "delete": return ExecuteMode.Delete;
+                    case "view": return ExecuteMode.View;
+                    case "search": return ExecuteMode.Search;
+                    case "list": return ExecuteMode.List;
+                    case "history": return ExecuteMode.History;
+                    case "define1": return ExecuteMode.Define1;
+                    case "define2": return ExecuteMode.Define2;
+                    case "define3": return ExecuteMode.Define3;
+                    case "define4": return ExecuteMode.Define4;
+                    case "define5": return ExecuteMode.Define5;
+                    case "define6": return ExecuteMode.Define6;
+                    case "define7": return ExecuteMode.Define7;
+                    case "define8": return ExecuteMode.Define8;
+                }
+                return ExecuteMode.Nothing;
+            }
+        }
+        public static SortedList<string, string> CurrentModeParametersOfMenuID
+        {
+            get
+            {
+                SortedList<string, string> outpueParam = new SortedList<string, string>();
+
+                if (Current.Request[MenuIDName] != null)
+                {
+                    string MenuID = Current.Request[MenuIDName];
+
+                    if (MenuID.Length > 0)
+                    {
+                        DataRow Maindr = null;
+
+                        if (CtrlWebConfig.GetAppSetting("EnableCache") == "1")
+                        {
+                            object objDT = CtrlCache.GetVal("DataTable_SysMenuBase");
+                            DataTable dt = null;
+
+                            if (objDT != null)
+                            {
+                                dt = (DataTable)objDT;
+                            }
+                            else
+                            {
+                                SQLScript ss1 = new SQLScript();
+                                ss1.SQL = "SELECT PK_mnuNo,mnuMode";
+                                ss1.SQL = "FROM sysMenuBase";
+                                dt = WELDAZO.Controller.CtrlDB.ExecQuery(ss1);
+
+                                if (dt.Rows.Count > 0)
+                                {
+                                    WELDAZO.Controller.CtrlCache.SetVal("DataTable_SysMenuBase", dt, 30);
+                                }
+                            }
+
+                            if (dt.Rows.Count > 0)
+                            {
+                                DataRow[] ret = dt.Select(string.Format("PK_mnuNo='{0}'", MenuID.Replace("'", "''")));
+
+                                if (ret.Length > 0)
+                                {
+                                    Maindr = ret[0];
+                                }
+                            }
+                        }
+                        else
+                        {
+                            SQLScript ss1 = new SQLScript();
+                            ss1.SQL = "SELECT mnuMode";
+                            ss1.SQL = "FROM sysMenuBase";
+                            ss1.SQL = "WHERE PK_mnuNo = @MenuID";
+                            DataTable dt = WELDAZO.Controller.CtrlDB.ExecQuery(ss1, new DBParam("@MenuID", MenuID));
+
+                            if (dt.Rows.Count > 0)
+                            {
+                                Maindr = dt.Rows[0];
+                            }
+                        }
+
+                        if (Maindr != null)
+                        {
+                            if (Maindr["mnuMode"] != System.DBNull.Value)
+                            {
+                                MenuID = Maindr["mnuMode"].ToString();
+
+                                if (MenuID.Length > 0)
+                                {
+                                    string[] MenuArray1 = MenuID.Split(System.Convert.ToChar("&"));
+
+                                    if (MenuArray1.Length > 0)
+                                    {
+                                        foreach (string each in MenuArray1)
+                                        {
+                                            string[] MenuArray2 = each.Split(System.Convert.ToChar("="));
+
+                                            if (MenuArray2.Length == 2)
+                                            {
+                                                outpueParam.Add(MenuArray2[0], MenuArray2[1]);
+                                            }
+                                        }
+                                    }
+                                }
+                            }
+                        }
+                    }
+                }
+
+                return outpueParam;
+            }
+        }
+        public static string GetEncodedUrl(string txt)
+        {
+            return Current.Server.UrlEncode(Current.Server.UrlEncode(txt));
+        }
+        public static string GetDecodedUrl(string txt)
+        {
+            return Current.Server.UrlDecode(Current.Server.UrlDecode(txt));
+        }
+        public static string GetRelativePath(string BasePath, string TargetPath)
+        {
+            Uri u1 = new Uri(BasePath);
+            Uri u2 = new Uri(TargetPath);
+            return u1.MakeRelativeUri(u2).ToString();
+        }
+
+        #region " Go "
+        private static void _Go(string address)
+        {
+            System.Web.HttpContext.Current.Response.Redirect(address);
+        }
+        private static string _GetExecModesString(WELDAZO.Controller.ExecuteMode ExecMode)
+        {
+            return ExecModes.GetExecModeString(ExecMode);
+        }
+        public static void Go(ExecuteMode mode)
+        {
+            string url = CurrentPageName;
+            WebParam param = new WebParam("mode", _GetExecModesString(mode));
+            string s = param.ToString();
+
+            if (s.Length > 0)
+            {
+                _Go(url + "?" + s);
+            }
+            else
+            {
+                _Go(url);
+            }
+        }
+        public static void Go(WebParam param)
+        {
+            string url = CurrentPageName;
+
+            if (param.Count > 0)
+            {
+                string s = param.ToString();
+
+                if (s.Length > 0)
+                {
+                    _Go(url + "?" + s);
+                }
+            }
+            else
+            {
+                _Go(url);
+            }
+        }
+        public static void Go(ExecuteMode mode, WebParam param)
+        {
+            string url = CurrentPageName;
+            param.Add("mode", _GetExecModesString(mode));
+            string s = param.ToString();
+
+            if (s.Length > 0)
+            {
+                s = url + "?" + s;
+            }
+            else
+            {
+                s = url;
+            }
+
+            _Go(s + param.Bookmarker);
+        }
+        public static void Go()
+        {
+            string url = CurrentPageName;
+            _Go(url);
+        }
+        public static void Go(string PageName)
+        {
+            _Go(PageName);
+        }
+        public static void Go(string PageName, ExecuteMode mode)
+        {
+            WebParam param = new WebParam("mode", _GetExecModesString(mode));
+            string s = param.ToString();
+
+            if (s.Length > 0)
+            {
+                _Go(PageName + "?" + s);
+            }
+            else
+            {
+                _Go(PageName);
+            }
+        }
+        public static void Go(string PageName, WebParam param)
+        {
+            if (param.Count > 0)
+            {
+                string s = param.ToString();
+
+                if (s.Length > 0)
+                {
+                    s = PageName + "?" + s;
+                }
+                else
+                {
+                    s = PageName;
+                }
+
+                _Go(s + param.Bookmarker);
+            }
+            else
+            {
+                _Go(PageName);
+            }
+        }
+        public static void Go(string PageName, ExecuteMode mode, WebParam param)
+        {
+            param.Add("mode", _GetExecModesString(mode));
+            string s = param.ToString();
+
+            if (s.Length > 0)
+            {
+                s = PageName + "?" + s;
+            }
+            else
+            {
+                s = PageName;
+            }
+
+            _Go(s + param.Bookmarker);
+        }
+        #endregion
+
+        public static void Refresh()
+        {
+            Response.Redirect(System.Web.HttpContext.Current.Request.Url.AbsoluteUri);
+        }
+        private static void _GoMessagePage(string PageName, string Message, short Countdown, string URL, string URLTitle)
+        {
+            Guid newGuid = System.Guid.NewGuid();
+
+            WELDAZO.Controller.MsgBoxSetting info = new WELDAZO.Controller.MsgBoxSetting();
+            info.Message = Message;
+            info.Countdown = Countdown;
+            info.URL = URL;
+            info.URLTitle = URLTitle;
+            CtrlSession.SetVal(newGuid.ToString(), info);
+
+            Go(PageName, new WebParam("SessID", newGuid.ToString()));
+        }
+        public static string DefaultMessagePageName
+        {
+            get
+            {
+                return CtrlPage.GetHttpRootPath() + "msgbox.aspx";
+            }
+        }
+        public static void GoMessagePage(string Message)
+        {
+            _GoMessagePage(DefaultMessagePageName, Message, 0, string.Empty, string.Empty);
+        }
+        public static void GoMessagePage(string Message, short Countdown, string URL, string URLTitle)
+        {
+            _GoMessagePage(DefaultMessagePageName, Message, Countdown, URL, URLTitle);
+        }
+    }
+}
