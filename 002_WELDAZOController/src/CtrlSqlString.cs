@@ -90,7 +90,7 @@ namespace WELDAZO.Controller
         {
             if (null != dr)
             {
-                string tableName = dr.Table.TableName;
+                string tableName = TableName;
                 List<string> ColumnList = new List<string>();
                 DataColumn dc;
                 foreach (DataColumn dci in dr.Table.Columns)
@@ -106,8 +106,7 @@ namespace WELDAZO.Controller
 
                 SQLScript sqlObj = new SQLScript();
                 // Each assignment to SQL appends to the script rather than replacing it, which is
-                // how the statement is built piece by piece. The table name comes from the row's
-                // table, not the TableName argument.
+                // how the statement is built piece by piece.
                 sqlObj.SQL = string.Format("INSERT INTO {0} (", tableName);
                 sqlObj.SQL = string.Join(",", ColumnList.ToArray());
                 sqlObj.SQL = ") VALUES (";
@@ -139,7 +138,7 @@ namespace WELDAZO.Controller
         {
             if (null != dr)
             {
-                string tableName = dr.Table.TableName;
+                string tableName = TableName;
                 List<string> ColumnList = new List<string>();
                 DataColumn dc;
                 foreach (DataColumn dci in dr.Table.Columns)

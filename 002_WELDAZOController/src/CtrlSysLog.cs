@@ -47,10 +47,7 @@ namespace WELDAZO.Controller
         {
             get
             {
-                // This getter returns the stored name only when that name is empty, so it always
-                // yields an empty string. The SQL writer therefore always takes its default-path
-                // branch.
-                if (string.IsNullOrEmpty(_SqlLogFileFullName))
+                if (!string.IsNullOrEmpty(_SqlLogFileFullName))
                     return _SqlLogFileFullName;
                 return string.Empty;
             }
@@ -72,10 +69,7 @@ namespace WELDAZO.Controller
         {
             get
             {
-                // This getter always yields an empty string, because it returns the stored value
-                // only when that value is empty. The ERRORSQL writer therefore always takes its
-                // default-path branch.
-                if (string.IsNullOrEmpty(_ErrorSqlLogFileFullName))
+                if (!string.IsNullOrEmpty(_ErrorSqlLogFileFullName))
                     return _ErrorSqlLogFileFullName;
                 return string.Empty;
             }
@@ -386,10 +380,8 @@ namespace WELDAZO.Controller
                 else
                     b.Append("--$TIME=" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "\t" + "$ExecutePath=" + ExecutePath + "\r\n");
                 b.Append(log);
-                // The thread is given the raw log plus a CRLF, not the header built in b, so the
-                // separator and time line never reach the file.
                 Thread t = new Thread(new ParameterizedThreadStart(Thread_WriteSysLog));
-                t.Start(log + "\r\n");
+                t.Start(b.ToString() + "\r\n");
             }
             /// <summary>
             /// 记录SQLLOG 线程

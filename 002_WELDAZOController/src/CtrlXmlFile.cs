@@ -17,7 +17,7 @@ namespace WELDAZO.Controller
         public static string GetAttr(string FilePath, string TagName, string AttributeName)
         {
             XmlFile xmlFile = new XmlFile(FilePath);
-            return xmlFile.GetConfigByTagName(TagName);
+            return xmlFile.GetAttributeValue(TagName, AttributeName);
         }
     }
 }
