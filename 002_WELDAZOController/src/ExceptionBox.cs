@@ -13,7 +13,7 @@ namespace WELDAZO.Controller
             // The frame is captured when the box is constructed, so FileName and LineNumber
             // describe where the box was created, not where the exception was thrown. Both need
             // PDB files, otherwise they are null and 0.
-            st = new StackTrace(new StackFrame(true));
+            st = new StackTrace(new StackFrame(1, true));
         }
 
         public string Message
