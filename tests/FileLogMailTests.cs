@@ -19,7 +19,7 @@ namespace WELDAZO.Tests
     {
         private static readonly string Work = Path.Combine(Path.GetTempPath(), "weldazo-tests");
 
-        private static string WaitForText(string path, string text)
+        internal static string WaitForText(string path, string text)
         {
             for (int i = 0; i < 50; i++)
             {

@@ -2176,12 +2176,12 @@ namespace WELDAZO.Controller
         /// <returns>成功或失敗</returns>
         public static bool BackupDatabase(string DatabaseName, string SavePath)
         {
-            // This directory is created on the web server's file system, while BACKUP DATABASE
-            // writes to a path on the SQL Server machine. The two only match when both run on the
-            // same host or share that path.
-            if (!System.IO.Directory.Exists(SavePath))
+            // The folder that holds the backup file is created on the web server's file system,
+            // while BACKUP DATABASE writes to a path on the SQL Server machine. The two only match
+            // when both run on the same host or share that path.
+            if (!System.IO.Directory.Exists(System.IO.Path.GetDirectoryName(SavePath)))
             {
-                System.IO.Directory.CreateDirectory(SavePath);
+                System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(SavePath));
             }
 
             //修剪頭尾空白
