@@ -69,7 +69,8 @@ namespace WELDAZO.ServerControl
 
             if (cookie != null)
             {
-                // When the cookie already exists, the URL is encoded before it is stored.
+                // The URL is encoded before it is stored, in both branches, so its query string
+                // comes back whole.
                 cookie[CurrentBackUrlCookieName] = HttpContext.Current.Server.UrlEncode(HttpContext.Current.Request.Url.AbsoluteUri);
                 HttpContext.Current.Response.SetCookie(cookie);
             }
@@ -77,7 +78,7 @@ namespace WELDAZO.ServerControl
             {
                 // No expiry is set, so the browser keeps this cookie only for its session.
                 cookie = new HttpCookie(CookieName);
-                cookie.Values[CurrentBackUrlCookieName] = HttpContext.Current.Request.Url.AbsoluteUri;
+                cookie.Values[CurrentBackUrlCookieName] = HttpContext.Current.Server.UrlEncode(HttpContext.Current.Request.Url.AbsoluteUri);
                 HttpContext.Current.Response.Cookies.Add(cookie);
             }
         }
