@@ -110,6 +110,7 @@ namespace WELDAZO.Tests
         {
             request.CookieContainer = _cookies;
             request.Timeout = 120000;
+            request.UserAgent = "WELDAZO.Tests";
             HttpWebResponse response;
             try
             {

@@ -1250,10 +1250,11 @@ namespace WELDAZO.Controller
                         // The placeholder goes in at index 0, ahead of the default item, with the
                         // stored value as its Value.
                         _items.Insert(0, addedItem);
-                        SetSelectedValue(ref Ctrl, SourceValue);
                     }
 
                     _AddListItemsToCtrl(ref Ctrl, _items.ToArray());
+                    if (!isFound)
+                        SetSelectedValue(ref Ctrl, SourceValue);
                 }
             }
             #endregion
