@@ -50,8 +50,7 @@ namespace WELDAZO.Tests
             Browser b = new Browser();
             string page = b.Get("Default.aspx?page=5&x=1");
             string pager = Regex.Match(page, "<table class=\"PagerStyle1\">.*?</table>", RegexOptions.Singleline).Value;
-            MatchCollection numbers = Regex.Matches(pager, "<a href=\"/Default.aspx\\?page=(\\d+)&amp;x=1\">(\\d+)</a>");
-            Assert.Equal(new[] { "1", "3", "4", "6", "7", "10" }, new List<Match>(Cast(numbers)).ConvertAll(m => m.Groups[2].Value).ToArray());
+            Assert.Equal(new[] { "1", "3", "4", "6", "7", "10" }, Browser.Captures(pager, "<a href=\"/Default.aspx\\?page=(\\d+)&amp;x=1\">\\1</a>"));
             Assert.Contains("<td class=\"current\">5</td>", pager);
             Assert.Contains("title=\"上一頁\">&laquo;</a>", pager);
             Assert.Contains("title=\"下一頁\">&raquo;</a>", pager);
@@ -64,14 +63,6 @@ namespace WELDAZO.Tests
             Assert.Equal(HttpStatusCode.Found, b.LastResponse.StatusCode);
             Assert.Contains("page=3", b.LastResponse.Headers["Location"]);
             Assert.Contains("y=2", b.LastResponse.Headers["Location"]);
-        }
-
-        private static IEnumerable<Match> Cast(MatchCollection matches)
-        {
-            foreach (Match m in matches)
-            {
-                yield return m;
-            }
         }
 
         [Fact]

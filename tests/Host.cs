@@ -69,6 +69,19 @@ namespace WELDAZO.Tests
 
         public HttpWebResponse LastResponse { get; private set; }
 
+        /// <summary>
+        /// The first group of each match of the pattern in the text.
+        /// </summary>
+        public static string[] Captures(string text, string pattern)
+        {
+            List<string> values = new List<string>();
+            foreach (Match m in Regex.Matches(text, pattern))
+            {
+                values.Add(m.Groups[1].Value);
+            }
+            return values.ToArray();
+        }
+
         public string Get(string path, bool followRedirects = true)
         {
             HttpWebRequest request = (HttpWebRequest)WebRequest.Create(new Uri(new Uri(Host.Root), path));

@@ -44,18 +44,8 @@ namespace WELDAZO.Tests
         {
             string page = new Browser().Get("webcontrol.aspx");
             string lost = Regex.Match(page, "<select name=\"lost\" id=\"lost\">(.*?)</select>", RegexOptions.Singleline).Groups[1].Value;
-            Assert.Equal(new[] { "A07", "", "A01", "A02" }, Values(lost));
+            Assert.Equal(new[] { "A07", "", "A01", "A02" }, Browser.Captures(lost, "value=\"([^\"]*)\""));
             Assert.Contains("<option selected=\"selected\" value=\"A07\">A07:::選項已遺失，原始值已為您保留！</option>", lost);
-        }
-
-        private static string[] Values(string options)
-        {
-            List<string> values = new List<string>();
-            foreach (Match m in Regex.Matches(options, "value=\"([^\"]*)\""))
-            {
-                values.Add(m.Groups[1].Value);
-            }
-            return values.ToArray();
         }
 
         [Fact]

@@ -17,8 +17,6 @@ namespace SqlServerStandIn
     public class Session
     {
         private const int PacketSize = 4096;
-        private static readonly byte[] Collation = { 0x09, 0x04, 0xD0, 0x00, 0x34 };
-        private static readonly DateTime SqlEpoch = new DateTime(1900, 1, 1);
 
         private readonly TcpClient _client;
         private readonly NetworkStream _stream;
@@ -185,7 +183,7 @@ namespace SqlServerStandIn
 
             TokenWriter w = new TokenWriter();
             w.EnvChange(1, Encoding.Unicode.GetBytes(database), Encoding.Unicode.GetBytes("master"), true);
-            w.EnvChange(7, Collation, new byte[0], false);
+            w.EnvChange(7, TokenWriter.Collation, new byte[0], false);
             w.EnvChange(4, Encoding.Unicode.GetBytes(PacketSize.ToString()), Encoding.Unicode.GetBytes(PacketSize.ToString()), true);
 
             byte[] progName = Encoding.Unicode.GetBytes("Microsoft SQL Server");

@@ -14,6 +14,16 @@ namespace SqlServerStandIn
     /// </summary>
     internal class TokenWriter
     {
+        /// <summary>
+        /// Latin1_General_CI_AS, sent at login and with every text column.
+        /// </summary>
+        public static readonly byte[] Collation = { 0x09, 0x04, 0xD0, 0x00, 0x34 };
+
+        /// <summary>
+        /// Day 0 of SQL Server's datetime and smalldatetime.
+        /// </summary>
+        public static readonly DateTime SqlEpoch = new DateTime(1900, 1, 1);
+
         private readonly MemoryStream _ms = new MemoryStream();
 
         public void Byte(byte b) { _ms.WriteByte(b); }
@@ -193,9 +203,9 @@ namespace SqlServerStandIn
                 case 0x6F:
                     if (len == 4)
                     {
-                        return new DateTime(1900, 1, 1).AddDays(BitConverter.ToUInt16(_m, _p)).AddMinutes(BitConverter.ToUInt16(_m, _p + 2));
+                        return TokenWriter.SqlEpoch.AddDays(BitConverter.ToUInt16(_m, _p)).AddMinutes(BitConverter.ToUInt16(_m, _p + 2));
                     }
-                    return new DateTime(1900, 1, 1).AddDays(BitConverter.ToInt32(_m, _p)).AddMilliseconds(Math.Round(BitConverter.ToUInt32(_m, _p + 4) * 10 / 3.0));
+                    return TokenWriter.SqlEpoch.AddDays(BitConverter.ToInt32(_m, _p)).AddMilliseconds(Math.Round(BitConverter.ToUInt32(_m, _p + 4) * 10 / 3.0));
                 default:
                     byte[] guid = new byte[16];
                     Buffer.BlockCopy(_m, _p, guid, 0, 16);
@@ -250,7 +260,6 @@ namespace SqlServerStandIn
     /// </summary>
     internal static class ResultSet
     {
-        private static readonly byte[] Collation = { 0x09, 0x04, 0xD0, 0x00, 0x34 };
         private static readonly Regex Scale = new Regex(@"\(\s*\d+\s*,\s*(\d+)\s*\)");
 
         private enum Kind { Int, BigInt, SmallInt, TinyInt, Bit, Float, Decimal, DateTime, Text, Binary }
@@ -339,7 +348,7 @@ namespace SqlServerStandIn
                 case Kind.Float: w.Byte(0x6D); w.Byte(8); break;
                 case Kind.Decimal: w.Byte(0x6A); w.Byte(17); w.Byte(38); w.Byte((byte)scale); break;
                 case Kind.DateTime: w.Byte(0x6F); w.Byte(8); break;
-                case Kind.Text: w.Byte(0xE7); w.UShort(0xFFFF); w.Bytes(Collation); break;
+                case Kind.Text: w.Byte(0xE7); w.UShort(0xFFFF); w.Bytes(TokenWriter.Collation); break;
                 default: w.Byte(0xA5); w.UShort(0xFFFF); break;
             }
         }
@@ -387,7 +396,7 @@ namespace SqlServerStandIn
                         if (v == null) { w.Byte(0); break; }
                         DateTime t = v is DateTime ? (DateTime)v : DateTime.Parse(v.ToString());
                         w.Byte(8);
-                        w.Int((t.Date - new DateTime(1900, 1, 1)).Days);
+                        w.Int((t.Date - TokenWriter.SqlEpoch).Days);
                         w.Bytes(BitConverter.GetBytes((uint)Math.Round(t.TimeOfDay.TotalMilliseconds * 0.3)));
                         break;
                     }
