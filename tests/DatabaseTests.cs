@@ -97,6 +97,7 @@ namespace WELDAZO.Tests
             Assert.ThrowsAny<Exception>(() => CtrlDB.DetectSqlConnectionString("Data Source=127.0.0.1,1;User ID=sa;Password=x;Connect Timeout=2"));
 
             AddItems("bk");
+            Assert.Equal(1, CtrlDB.GetVal<int>("SELECT COUNT(*) FROM Items"));
             string dir = Path.Combine(Path.GetTempPath(), "weldazo-backup-" + Guid.NewGuid().ToString("N"));
             string file = Path.Combine(dir, "BackEnd.bak");
             Assert.True(CtrlDB.BackupDatabase("BackEnd", file));

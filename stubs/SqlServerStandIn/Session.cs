@@ -35,15 +35,17 @@ namespace SqlServerStandIn
         }
 
         /// <summary>
-        /// Opens the SQLite file with WAL journal and a busy timeout.
+        /// Opens the SQLite file with WAL journal and a busy timeout. The journal mode is named in
+        /// the connection string: by default, Mono.Data.Sqlite's Open sets a rollback journal,
+        /// which waits on every other session's lock.
         /// </summary>
         public static SqliteConnection OpenDatabase(string file)
         {
-            SqliteConnection db = new SqliteConnection("Data Source=" + file);
+            SqliteConnection db = new SqliteConnection("Data Source=" + file + ";Journal Mode=WAL");
             db.Open();
             using (SqliteCommand cmd = db.CreateCommand())
             {
-                cmd.CommandText = "PRAGMA journal_mode=WAL; PRAGMA busy_timeout=10000;";
+                cmd.CommandText = "PRAGMA busy_timeout=10000;";
                 cmd.ExecuteNonQuery();
             }
             return db;
