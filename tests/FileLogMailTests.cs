@@ -77,19 +77,50 @@ namespace WELDAZO.Tests
             Assert.Contains("SELECT broken", WaitForText(Path.Combine(sqlDir, today + "_ERRORSQL.log"), "SELECT broken"));
         }
 
+        /// <summary>
+        /// Sets one of CtrlSysLog's static fields, to stand for the state a day change leaves.
+        /// </summary>
+        private static void SetLogField(string name, string value)
+        {
+            typeof(CtrlSysLog).GetField(name, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, value);
+        }
+
+        /// <summary>
+        /// Puts one writer back on 2000-01-01: its day and its file in the given folder.
+        /// </summary>
+        private static void SetDayBack(string writer, string dir, string suffix)
+        {
+            SetLogField("_" + writer + "Date", "2000-01-01");
+            SetLogField("_" + writer + "FileFullName", Path.Combine(dir, "2000-01-01" + suffix));
+        }
+
         [Fact]
-        public void SqlLogsRollOverToTheNewDay()
+        public void EachLogRollsOverToTheNewDayInItsOwnFolder()
         {
             string today = DateTime.Now.ToString("yyyy-MM-dd");
+            string sysDir = Path.Combine(System.Windows.Forms.Application.StartupPath, "#SYS.LOG");
             string sqlDir = Path.Combine(System.Windows.Forms.Application.StartupPath, "#SQL.LOG");
-            CtrlSysLog.AddSqlLog(new SQLPack("SELECT 'day one'"));
-            WaitForText(Path.Combine(sqlDir, today + "_SQL.log"), "day one");
+            CtrlDirectory.Remove(sysDir);
+            CtrlDirectory.Remove(sqlDir);
 
-            typeof(CtrlSysLog).GetField("_SysLogDate", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, "2000-01-01");
+            // An ERRORSQL entry before any SQL entry, then a day change.
+            SetLogField("_SqlLogFileFullName", string.Empty);
+            SetLogField("_SqlLogDate", string.Empty);
+            SetDayBack("ErrorSqlLog", sqlDir, "_ERRORSQL.log");
+            CtrlSysLog.AddErrorSqlLog(new SQLPack("SELECT 'error first'"));
+            Assert.Contains("error first", WaitForText(Path.Combine(sqlDir, today + "_ERRORSQL.log"), "error first"));
+
+            // A day change with a SYS entry written first.
+            SetDayBack("SysLog", sysDir, "_SYS.log");
+            SetDayBack("SqlLog", sqlDir, "_SQL.log");
+            SetDayBack("ErrorSqlLog", sqlDir, "_ERRORSQL.log");
+            CtrlSysLog.AddSysLog("sys first");
+            Assert.Contains("sys first", WaitForText(Path.Combine(sysDir, today + "_SYS.log"), "sys first"));
             CtrlSysLog.AddSqlLog(new SQLPack("SELECT 'day two'"));
-
+            CtrlSysLog.AddErrorSqlLog(new SQLPack("SELECT 'error two'"));
             Assert.Contains("day two", WaitForText(Path.Combine(sqlDir, today + "_SQL.log"), "day two"));
-            Assert.False(File.Exists(Path.Combine(sqlDir, "2000-01-01_SQL.log")));
+            Assert.Contains("error two", WaitForText(Path.Combine(sqlDir, today + "_ERRORSQL.log"), "error two"));
+            Assert.Empty(Directory.GetFiles(sqlDir, "2000-01-01*"));
         }
 
         [Fact]

@@ -33,10 +33,12 @@ namespace WELDAZO.Controller
         private static string _ErrorSqlLogFileFullName = string.Empty;
         private static string _SysLogFileFullName = string.Empty;
         /// <summary>
-        /// One date is shared by the SYS, SQL and ERRORSQL writers. Whichever writer first sees a
-        /// new day updates it, and the other writers then compare against that updated value.
+        /// The day of each writer's current file, one each for the SYS, SQL and ERRORSQL writers,
+        /// so each writer rolls its own file over to today's name when its own day changes.
         /// </summary>
         private static string _SysLogDate = string.Empty;
+        private static string _SqlLogDate = string.Empty;
+        private static string _ErrorSqlLogDate = string.Empty;
         /// <summary>
         /// 获取或设置记录SQLLOG的完整文件名
         ///     修改后，之前的sqllog 将写入到最新的sqllog文件中，每条sqllog记录以日期开头，
@@ -401,23 +403,21 @@ namespace WELDAZO.Controller
                 FileInfo file = null;
                 if (CtrlSysLog.SqlLogFileFullName.Length > 0)
                 {
-                    // The SQL writer shares _SysLogDate with the SYS writer. If the SYS writer
-                    // already advanced the date, this branch does not rebuild the SQL name.
-                    if (DateTime.Now.ToString("yyyy-MM-dd") != CtrlSysLog._SysLogDate)
+                    if (DateTime.Now.ToString("yyyy-MM-dd") != CtrlSysLog._SqlLogDate)
                     {
-                        CtrlSysLog._SysLogDate = DateTime.Now.ToString("yyyy-MM-dd");
+                        CtrlSysLog._SqlLogDate = DateTime.Now.ToString("yyyy-MM-dd");
                         CtrlSysLog._SqlLogFileFullName =
                             new FileInfo(CtrlSysLog._SqlLogFileFullName).Directory.FullName +"\\"+
-                            CtrlSysLog._SysLogDate +"_SQL.log";
+                            CtrlSysLog._SqlLogDate +"_SQL.log";
                     }
                     LogFileName = CtrlSysLog._SqlLogFileFullName;
                     file = new FileInfo(LogFileName);
                 }
                 else
                 {
-                    if (string.IsNullOrEmpty(CtrlSysLog._SysLogDate))
+                    if (string.IsNullOrEmpty(CtrlSysLog._SqlLogDate))
                     {
-                        CtrlSysLog._SysLogDate = DateTime.Now.ToString("yyyy-MM-dd");
+                        CtrlSysLog._SqlLogDate = DateTime.Now.ToString("yyyy-MM-dd");
                     }
                     if (_context != null)
                     {
@@ -443,7 +443,7 @@ namespace WELDAZO.Controller
                     }
                     // The result is a daily file such as "#SQL.LOG\2010-09-09_SQL.log" under the
                     // web root or the startup directory.
-                    LogFileName = file.Directory.FullName + "\\" + CtrlSysLog._SysLogDate + "_SQL.log";
+                    LogFileName = file.Directory.FullName + "\\" + CtrlSysLog._SqlLogDate + "_SQL.log";
                     CtrlSysLog._SqlLogFileFullName = LogFileName;
                 }
                 try
@@ -481,23 +481,21 @@ namespace WELDAZO.Controller
                 FileInfo file = null;
                 if (CtrlSysLog.ErrorSqlLogFileFullName.Length > 0)
                 {
-                    if (DateTime.Now.ToString("yyyy-MM-dd") != CtrlSysLog._SysLogDate)
+                    if (DateTime.Now.ToString("yyyy-MM-dd") != CtrlSysLog._ErrorSqlLogDate)
                     {
-                        CtrlSysLog._SysLogDate = DateTime.Now.ToString("yyyy-MM-dd");
-                        // The daily ERRORSQL name takes its directory from the SQL log name, not
-                        // from the ERRORSQL name, so both logs share a folder.
+                        CtrlSysLog._ErrorSqlLogDate = DateTime.Now.ToString("yyyy-MM-dd");
                         CtrlSysLog._ErrorSqlLogFileFullName =
-                            new FileInfo(CtrlSysLog._SqlLogFileFullName).Directory.FullName +"\\"+
-                            CtrlSysLog._SysLogDate +"_ERRORSQL" + ".log";
+                            new FileInfo(CtrlSysLog._ErrorSqlLogFileFullName).Directory.FullName +"\\"+
+                            CtrlSysLog._ErrorSqlLogDate +"_ERRORSQL" + ".log";
                     }
                     logFileName = CtrlSysLog._ErrorSqlLogFileFullName;
                     file = new FileInfo(logFileName);
                 }
                 else
                 {
-                    if (string.IsNullOrEmpty(CtrlSysLog._SysLogDate))
+                    if (string.IsNullOrEmpty(CtrlSysLog._ErrorSqlLogDate))
                     {
-                        CtrlSysLog._SysLogDate = DateTime.Now.ToString("yyyy-MM-dd");
+                        CtrlSysLog._ErrorSqlLogDate = DateTime.Now.ToString("yyyy-MM-dd");
                     }
                     if (_context != null)
                     {
@@ -523,7 +521,7 @@ namespace WELDAZO.Controller
                     }
                     // The result is a daily file such as "#SQL.LOG\2010-09-09_ERRORSQL.log". This
                     // writer has no sleep after the write.
-                    logFileName = file.Directory.FullName + "\\" + CtrlSysLog._SysLogDate + "_ERRORSQL" + ".log";
+                    logFileName = file.Directory.FullName + "\\" + CtrlSysLog._ErrorSqlLogDate + "_ERRORSQL" + ".log";
                     CtrlSysLog._ErrorSqlLogFileFullName = logFileName;
                 }
                 try
