@@ -7,7 +7,8 @@ using Xunit;
 namespace WELDAZO.Tests
 {
     /// <summary>
-    /// Jobs 11 and 25: SQL text from a DataRow, SQLScript, SQLPack and DBParam.
+    /// Jobs 11 and 25: SQL text from a DataRow, SQLScript (run through CtrlDB once), SQLPack and
+    /// DBParam.
     /// </summary>
     public class SqlBuildingTests
     {
@@ -83,6 +84,22 @@ namespace WELDAZO.Tests
             Assert.Equal("SELECT 1\r\nSELECT 2SELECT 3 \r\n", plain.ToString());
             plain.Clear();
             Assert.Equal(string.Empty, plain.SQL);
+        }
+
+        [Fact]
+        public void SqlAppendedAfterADescribedScriptIsRun()
+        {
+            StandIn.Start();
+            CtrlDB.ExecNonQuery("DELETE FROM Items WHERE Code LIKE 'S_'");
+            SQLScript inner = new SQLScript("inner insert");
+            inner.Append("INSERT INTO Items (Code, Title, Qty) VALUES ('S1', 'one', 1);");
+            SQLScript outer = new SQLScript();
+            outer.Append("INSERT INTO Items (Code, Title, Qty) VALUES ('S3', 'three', 3);");
+            outer.AppendSQLScript(inner);
+            outer.Append("INSERT INTO Items (Code, Title, Qty) VALUES ('S2', 'two', 2);");
+
+            Assert.Equal(3, CtrlDB.ExecNonQuery(outer));
+            Assert.Equal(6, CtrlDB.GetVal<int>("SELECT SUM(Qty) FROM Items WHERE Code LIKE 'S_'"));
         }
 
         [Fact]

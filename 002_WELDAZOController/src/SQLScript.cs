@@ -94,9 +94,8 @@ namespace WELDAZO.Controller
 
                     if (!string.IsNullOrEmpty(_desccription))
                     {
-                        // Without a newline before it, the END comment joins the last line
-                        // whenever the body does not end with a newline. That happens with the SQL
-                        // setter and AppendSQLScript, but not with Append.
+                        // No newline follows the END comment; AppendSQLScript adds one after
+                        // the whole text, so SQL appended later is not inside the comment.
                         ReturnString = ReturnString + "--Descript:" + _desccription + " (END)";
                     }
 
@@ -179,8 +178,9 @@ namespace WELDAZO.Controller
         /// <param name="obj">WELDAZO.Controller.SQLScript</param>
         public void AppendSQLScript(SQLScript obj)
         {
-            // Takes the other script's SQL text, including its header and END comments.
-            sb.Append((_EnableSpaceChar ? " " : string.Empty) + obj.SQL);
+            // Takes the other script's SQL text, including its header and END comments, then a
+            // newline, so what is appended next starts on a line of its own.
+            sb.Append((_EnableSpaceChar ? " " : string.Empty) + obj.SQL + "\r\n");
         }
 
         /// <summary>
