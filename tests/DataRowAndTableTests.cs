@@ -40,6 +40,8 @@ namespace WELDAZO.Tests
         {
             DataSet ds = UsersWithCopy();
             DataRow row = ds.Tables["Users"].Rows[0];
+            ds.Tables["Users"].Rows.Add(9, "Del", 0m).AcceptChanges();
+            ds.Tables["Users"].Rows[1].Delete();
 
             CtrlDataRow.SetVal(ref row, "Name", "Bob");
             CtrlDataRow.SetVal(ref row, Col.Id, 8);
@@ -57,9 +59,16 @@ namespace WELDAZO.Tests
             dt.Columns.Add("Amount", typeof(decimal));
             dt.Columns.Add("At", typeof(DateTime));
             dt.Columns.Add("Name", typeof(string));
-            dt.Rows.Add(5m, DateTime.Now, "x");
+            dt.Columns.Add("Span", typeof(TimeSpan));
+            dt.Columns.Add("Count", typeof(int));
+            dt.Rows.Add(5m, DateTime.Now, "x", null, 3);
             DataRow row = dt.Rows[0];
 
+            CtrlDataRow.SetVal(ref row, "Span", "01:30:00");
+            Assert.Equal(new TimeSpan(1, 30, 0), CtrlDataRow.GetObject(ref row, "Span"));
+            Assert.Equal("01:30:00", CtrlDataRow.GetVal(ref row, "Span"));
+            CtrlDataRow.SetVal(ref row, "Count", "1.5");
+            Assert.Equal(DBNull.Value, row["Count"]);
             CtrlDataRow.SetVal(ref row, "Amount", "abc");
             CtrlDataRow.SetVal(ref row, "Name", null);
             CtrlDataRow.SetVal(ref row, "At", "2024/03/05 08:09:10");
@@ -95,20 +104,23 @@ namespace WELDAZO.Tests
             ColumnNameList names = new ColumnNameList(new[] { "Name" });
             names.Add("Count", DataType.Int32);
             names.Add(Col.Amount, DataType.Decimal);
+            names.Add("Small", DataType.Byte);
             DataTable dt = CtrlDataTable.GenerateNewDataTable(names);
             CtrlDataTable.AddNewEmptyRow(ref dt);
 
             Assert.Equal(typeof(string), dt.Columns["Name"].DataType);
             Assert.Equal(0, dt.Rows[0]["Count"]);
             Assert.Equal(0m, dt.Rows[0]["Amount"]);
+            Assert.Equal(typeof(byte), dt.Columns["Small"].DataType);
 
             ComparisonTable ct = new ComparisonTable();
             ct.Add("Name", "txtName");
             ct.Add(Col.Id, "txtId", DataType.Int64);
             ct.Add("At", "dpAt", DataType.DateTime);
+            ct.Add("Flag", "txtFlag", DataType.Byte);
             DataTable fromCt = CtrlDataTable.GenerateNewDataTable(ct);
-            Assert.Equal(new[] { typeof(string), typeof(long), typeof(DateTime) },
-                new[] { fromCt.Columns[0].DataType, fromCt.Columns[1].DataType, fromCt.Columns[2].DataType });
+            Assert.Equal(new[] { typeof(string), typeof(long), typeof(DateTime), typeof(byte) },
+                new[] { fromCt.Columns[0].DataType, fromCt.Columns[1].DataType, fromCt.Columns[2].DataType, fromCt.Columns[3].DataType });
             Assert.Equal("Id", fromCt.Columns[1].ColumnName);
         }
 
@@ -141,7 +153,7 @@ namespace WELDAZO.Tests
         {
             DataTable src = new DataTable("Src");
             src.Columns.Add("Code", typeof(string));
-            src.Columns.Add("Title", typeof(string));
+            src.Columns.Add("Title", typeof(string)).MaxLength = 30;
             src.Rows.Add("A", "<script>alert('x')</script>");
             src.Rows.Add("B", "Bee");
             DataTable dest = src.Clone();

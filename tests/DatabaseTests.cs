@@ -155,6 +155,16 @@ namespace WELDAZO.Tests
             Assert.Equal(1, CtrlDB.ExecNonQuery(update.SQL, update.DBParam));
             Assert.Equal("Bob", CtrlDB.GetVal<string>("SELECT Name FROM Users WHERE Id = " + id));
 
+            DataTable again = CtrlDB.ExecQuery("SELECT Id, Name FROM Users WHERE Id = " + id);
+            again.TableName = "Users";
+            again.Columns["Id"].AutoIncrement = true;
+            again.PrimaryKey = new[] { again.Columns["Id"] };
+            again.Rows[0]["Name"] = "Cy";
+            SQLPack plainUpdate = CtrlSQLPack.GetUpdateSQLPack(again.Rows[0]);
+            Assert.DoesNotMatch(@"Id = @Id\b", plainUpdate.SQL);
+            Assert.Equal(1, CtrlDB.ExecNonQuery(plainUpdate.SQL, plainUpdate.DBParam));
+            Assert.Equal("Cy", CtrlDB.GetVal<string>("SELECT Name FROM Users WHERE Id = " + id));
+
             SQLPack delete = CtrlSQLPack.GetDeleteSQLPack(stored);
             Assert.Equal(1, CtrlDB.ExecNonQuery(delete.SQL, delete.DBParam));
             Assert.Equal(0, CtrlDB.GetVal<int>("SELECT COUNT(*) FROM Users"));

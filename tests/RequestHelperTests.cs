@@ -1,7 +1,9 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Net;
 using System.Text.RegularExpressions;
 using System.Web;
+using WELDAZO.Controller;
 using Xunit;
 
 namespace WELDAZO.Tests
@@ -34,9 +36,11 @@ namespace WELDAZO.Tests
 
             page = b.Post("webcontrol.aspx", new Dictionary<string, string>
             {
-                { "flag", "on" }, { "amount", "1,234.567" }, { "grid$ctl03$remove", "on" }, { "read", "Read" }
+                { "flag", "on" }, { "amount", "1,234.567" }, { "grid$ctl03$remove", "on" }, { "pick$1", "y" }, { "read", "Read" }
             });
-            Assert.Equal("text=hello|flag=true|kind=Z|date=2024/05/07|amount=1234.567|hidden=h1|rows=Ann,Cy", Output(page));
+            Assert.Equal("text=hello|flag=true|kind=Z|date=2024/05/07|amount=1234.567|hidden=h1|rows=Ann,Cy|pick=y", Output(page));
+            page = b.Post("webcontrol.aspx", new Dictionary<string, string> { { "date", "98/7" }, { "read", "Read" } });
+            Assert.Contains("|date=2009/07/31|", Output(page));
         }
 
         [Fact]
@@ -55,7 +59,7 @@ namespace WELDAZO.Tests
             string link = Output(b.Get("page.aspx?do=link"));
             Assert.StartsWith("page.aspx?id=7&__CODE=", link);
             Assert.DoesNotContain("secret", link);
-            Assert.Equal("id=7|secret=s3 cr=t|missing=|mode=Nothing|page=page.aspx", Output(b.Get(link)));
+            Assert.Equal("id=7|secret=s3 cr=t&x+y|missing=|mode=Nothing|page=page.aspx", Output(b.Get(link)));
         }
 
         [Fact]
@@ -76,6 +80,10 @@ namespace WELDAZO.Tests
             Assert.Contains("<a id=\"link\" href=\"Default.aspx\">Home</a>", box);
             Assert.Contains("<meta http-equiv=\"refresh\" content=\"3;url=Default.aspx\"/>", box);
             Assert.DoesNotContain("Saved", new Browser().Get(location));
+
+            HttpContext.Current = new HttpContext(new HttpRequest("page.aspx", "https://site.example/page.aspx", string.Empty), new HttpResponse(TextWriter.Null));
+            Assert.Equal("https://site.example/", CtrlPage.GetHttpRootPath());
+            HttpContext.Current = null;
         }
 
         [Fact]

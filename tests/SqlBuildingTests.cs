@@ -56,12 +56,14 @@ namespace WELDAZO.Tests
             dt.Columns.Add("Id", typeof(int)).AutoIncrement = true;
             dt.Columns.Add("Done", typeof(bool));
             dt.Columns.Add("At", typeof(DateTime));
+            dt.Columns.Add("Span", typeof(TimeSpan));
             DataRow row = dt.NewRow();
             row["Done"] = false;
             row["At"] = new DateTime(2024, 3, 5, 10, 20, 30);
+            row["Span"] = new TimeSpan(1, 30, 0);
             dt.Rows.Add(row);
 
-            Assert.Equal("INSERT INTO T ( Done,At ) VALUES ( 0,'2024/03/05 10:20:30' )",
+            Assert.Equal("INSERT INTO T ( Done,At,Span ) VALUES ( 0,'2024/03/05 10:20:30','01:30:00' )",
                 Flat(CtrlSqlString.GetInsertSqlString("T", row)));
             Assert.Equal(string.Empty, CtrlSqlString.GetInsertSqlString("T", null));
         }

@@ -10,6 +10,17 @@ namespace WELDAZO.Tests
     /// </summary>
     public class ValueHelperTests
     {
+        /// <summary>
+        /// Reaches CtrlVerify's protected ID check, as a site's subclass does.
+        /// </summary>
+        private class IdCheck : CtrlVerify
+        {
+            public static bool Check(string id)
+            {
+                return IsTaiwanIdentityNumber(id);
+            }
+        }
+
         [Fact]
         public void WebConfigReadsSettingsAnyCaseAndConnectionStrings()
         {
@@ -31,7 +42,7 @@ namespace WELDAZO.Tests
             Assert.Equal("113/03/05", CtrlDateTime.GetString(d, DateTimeFormat.中文年月日));
             Assert.Equal("2024/03/05 21:04:09", CtrlDateTime.GetString(d));
             Assert.Equal("11303", CtrlDateTime.GetString("2024/03/05", DateTimeFormat.ChineseYearAndMonth));
-            Assert.Equal("09:04:09", CtrlDateTime.GetString("2024/03/05 21:04:09", DateTimeFormat.ShortTime));
+            Assert.Equal("09:04:09 PM", CtrlDateTime.GetString("2024/03/05 21:04:09", DateTimeFormat.ShortTime));
             Assert.Equal(string.Empty, CtrlDateTime.GetString("not a date", DateTimeFormat.Year));
             Assert.Equal(2024, CtrlDateTime.GetYear(113));
             Assert.Equal(0, CtrlDateTime.GetYear("x"));
@@ -81,12 +92,15 @@ namespace WELDAZO.Tests
             Assert.Equal(1234.5, CtrlMath.GetValue("1,234.5"));
             Assert.Equal("壹佰貳拾參", CtrlMath.ToChineseUpperCaseString(123));
             Assert.Equal("壹萬貳仟", CtrlNumber.ToChineseUpperCaseString(12000));
+            Assert.Equal("壹拾萬", CtrlNumber.ToChineseUpperCaseString(100000));
+            Assert.Equal("貳拾壹億肆仟柒佰肆拾捌萬參仟陸佰肆拾柒", CtrlNumber.ToChineseUpperCaseString(int.MaxValue));
 
             Assert.Equal(new[] { 1, 3 }, CtrlInteger.FindNotIn(new[] { 1, 2, 3 }, new[] { 2 }));
             Assert.Equal(new short[] { 5 }, CtrlInteger.FindNotIn(new List<short> { 4, 5 }, new List<short> { 4 }));
 
-            string mode = "login=abc&page=1&bad&x=y=z";
+            string mode = "login=abc&page=1&bad&x=y=z&page=2";
             Assert.Equal("abc", CtrlString.GetModeParamValue(ref mode, "login"));
+            Assert.Equal("2", CtrlString.GetModeParamValue(ref mode, "page"));
             Assert.Equal(string.Empty, CtrlString.GetModeParamValue(ref mode, "Login"));
             Assert.Equal(string.Empty, CtrlString.GetModeParamValue(ref mode, "x"));
             Assert.Equal("ef", CtrlString.Right("abcdef", -2));
@@ -104,6 +118,9 @@ namespace WELDAZO.Tests
             Assert.True(CtrlVerify.IsNullOrDBNull(DBNull.Value));
             Assert.True(CtrlVerify.IsDate("2024/03/05"));
             Assert.False(CtrlVerify.IsNumeric("12a"));
+            Assert.True(IdCheck.Check("A123456789"));
+            Assert.False(IdCheck.Check("A12345678X"));
+            Assert.False(IdCheck.Check(string.Empty));
 
             StringOf s = new StringOf(",", false);
             s.Add("a");
@@ -119,6 +136,8 @@ namespace WELDAZO.Tests
             Assert.Equal(1, repeat.Count);
 
             Assert.Equal("long", CtrlCode.GetSqlColumnTypeInDotNet("BIGINT", CodeCategories.CSharp));
+            Assert.Equal("Integer", CtrlCode.GetSqlColumnTypeInDotNet("int", CodeCategories.VisualBasic));
+            Assert.Equal("Boolean", CtrlCode.GetSqlColumnTypeInDotNet("bit", CodeCategories.VisualBasic));
             Assert.Equal(DataType.Byte, CtrlCode.GetSqlColumnTypeInDataType("varbinary"));
             Assert.Equal(DataType.Decimal, CtrlCode.GetSqlColumnTypeInDataType("money"));
             Assert.Throws<Exception>(() => CtrlCode.GetSqlColumnTypeInDataType("varchar(max)"));

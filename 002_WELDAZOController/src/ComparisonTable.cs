@@ -104,6 +104,9 @@ namespace WELDAZO.Controller
                 case WELDAZO.Controller.DataType.UInt64:
                     ReturnType = typeof(UInt64);
                     break;
+                case WELDAZO.Controller.DataType.Byte:
+                    ReturnType = typeof(Byte);
+                    break;
             }
             return ReturnType;
         }

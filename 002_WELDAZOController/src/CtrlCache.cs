@@ -27,7 +27,7 @@ namespace WELDAZO.Controller
         }
         public static void SetVal(string cachekey, object obj, int expires, System.Web.Caching.CacheItemPriority priority)
         {
-            HttpContext.Current.Cache.Add(cachekey, obj, null, System.DateTime.Now.AddMinutes(expires), System.Web.Caching.Cache.NoSlidingExpiration, priority, null);
+            HttpContext.Current.Cache.Insert(cachekey, obj, null, System.DateTime.Now.AddMinutes(expires), System.Web.Caching.Cache.NoSlidingExpiration, priority, null);
         }
         public static void Remove(string CacheKey)
         {

@@ -65,14 +65,14 @@ namespace WELDAZO.Controller
             }
             else if (category == CodeCategories.VisualBasic)
             {
-                // This branch returns the same names as the C# branch, so both categories yield
-                // identical text.
+                // Visual Basic reads keywords in any case, so "byte" or "string" is a Visual Basic
+                // type too; only int and bool need their Visual Basic names.
                 switch (SqlColumnType.ToLower())
                 {
                     case "tinyint":
                         return "byte";
                     case "int":
-                        return "int";
+                        return "Integer";
                     case "bigint":
                         return "long";
                     case "smallint":
@@ -96,7 +96,7 @@ namespace WELDAZO.Controller
                     case "decimal":
                         return "decimal";
                     case "bit":
-                        return "bool";
+                        return "Boolean";
                     case "datetime":
                     case "datetime2":
                     case "smalldatetime":

@@ -2193,8 +2193,9 @@ namespace WELDAZO.Controller
             string sql = string.Format("BACKUP DATABASE [{0}] TO DISK = '{1}'", DatabaseName.Replace("]", "]]"), SavePath.Replace("'", "''"));
 
             // Every failure, whatever its cause, is reduced to false. The details are only in the
-            // SQL error log.
-            try { ExecNonQuery(sql); return true; } catch { return false; }
+            // SQL error log. GetVal runs the statement outside a transaction, which a backup
+            // needs; ExecNonQuery would wrap it in one.
+            try { GetVal<object>(sql); return true; } catch { return false; }
         }
 
         /// <summary>
@@ -2214,9 +2215,10 @@ namespace WELDAZO.Controller
             // "D:\bak" with bakFileName "x.bak" gives D:\bak\\x.bak. The database backed up is the
             // one that the transaction's connection is currently using.
             string backSql = string.Format("BACKUP DATABASE [{0}] TO DISK = '{1}'", sqlTran.Connection.Database.Replace("]", "]]"), (SavePath + "\\\\" + bakFileName).Replace("'", "''"));
-            // This runs on the caller's transaction, so a failure rolls that transaction back and
-            // then throws to the caller.
-            ExecNonQuery(backSql, ref sqlTran);
+            // A backup cannot run inside a transaction, so this runs on a default connection of
+            // its own, outside the caller's transaction; a failure throws to the caller and
+            // leaves that transaction as it is.
+            GetVal<object>(backSql);
         }
 
         #endregion 備份

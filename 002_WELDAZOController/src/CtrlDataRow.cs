@@ -21,8 +21,8 @@ namespace WELDAZO.Controller
         /// <param name="val">資料值</param>
         private static void _SetVal(ref DataRow dr, ref string ColumnName, object val)
         {
-            // A null value, an unknown column, or a value that fails its type check ends at the
-            // bottom and stores DBNull.
+            // A null value, or a value that fails its type check, ends at the bottom and stores
+            // DBNull; an unknown column ends there too, where the indexer throws.
             if (val != null)
             {
                 if (dr.Table.Columns.Contains(ColumnName))
@@ -47,6 +47,9 @@ namespace WELDAZO.Controller
                                 Tbl.Columns.Add(_OriginalPrimaryKey, _PrimaryKeyColumn.DataType);
                                 foreach (DataRow r in Tbl.Rows)
                                 {
+                                    // A deleted row's values cannot be read; its delete takes the
+                                    // key from the row's original version.
+                                    if (r.RowState == DataRowState.Deleted) continue;
                                     r[_OriginalPrimaryKey] = r[_PrimaryKeyColumn.ColumnName];
                                 }
                             }
@@ -105,13 +108,13 @@ namespace WELDAZO.Controller
                         case "Byte":
                         case "SByte":
                             // Numeric columns accept only non-empty values that
-                            // Information.IsNumeric accepts; anything else becomes DBNull.
+                            // Information.IsNumeric accepts and the column can store, such as
+                            // no fraction for an integer column; anything else becomes DBNull.
                             if (val.ToString().Length > 0)
                             {
                                 if (Information.IsNumeric(val))
                                 {
-                                    dr[ColumnName] = val;
-                                    return;
+                                    try { dr[ColumnName] = val; return; } catch (ArgumentException) { }
                                 }
                             }
                             break;
@@ -134,9 +137,10 @@ namespace WELDAZO.Controller
                             {
                                 if (val.ToString().Length > 0)
                                 {
-                                    // Text is parsed with DateTime.Parse under the current
-                                    // culture; unparseable text throws instead of storing DBNull.
-                                    dr[ColumnName] = DateTime.Parse(val.ToString());
+                                    // Text is parsed with DateTime.Parse, or TimeSpan.Parse for a
+                                    // TimeSpan column, under the current culture; unparseable
+                                    // text throws instead of storing DBNull.
+                                    dr[ColumnName] = dr.Table.Columns[ColumnName].DataType == typeof(TimeSpan) ? (object)TimeSpan.Parse(val.ToString()) : DateTime.Parse(val.ToString());
                                     return;
                                 }
                             }
@@ -203,7 +207,8 @@ namespace WELDAZO.Controller
                     case "TimeSpan":
                         if (dr[ColumnName] != DBNull.Value)
                         {
-                            // TimeSpan columns also go through Convert.ToDateTime here.
+                            // A TimeSpan column's value is returned as it is.
+                            if (dr[ColumnName] is TimeSpan) return dr[ColumnName];
                             return Convert.ToDateTime(dr[ColumnName]);
                         }
                         break;
@@ -271,6 +276,7 @@ namespace WELDAZO.Controller
                     case "TimeSpan":
                         if (dr[ColumnName] != DBNull.Value)
                         {
+                            if (dr[ColumnName] is TimeSpan) return dr[ColumnName].ToString();
                             DateTime val = Convert.ToDateTime(dr[ColumnName]);
                             // Dates are formatted with the library's default date format rather
                             // than ToString.

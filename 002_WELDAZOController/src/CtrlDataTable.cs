@@ -347,8 +347,10 @@ namespace WELDAZO.Controller
                 if (oCol.DataType.Name == typeof(string).Name)
                 {
                     // Encoded text can be longer than the original and the column may be
-                    // read-only, so it is made writable before values are set.
+                    // read-only, so it is made writable, with no length limit, before values are
+                    // set.
                     oCol.ReadOnly = false;
+                    oCol.MaxLength = -1;
 
                     DataRow[] drs = oTable.Select(oCol.ColumnName + " <> NULL OR LEN(TRIM(" + oCol.ColumnName + ")) > 0");
 

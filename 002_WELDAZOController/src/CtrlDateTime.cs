@@ -70,9 +70,8 @@ namespace WELDAZO.Controller
                     d = dtime.ToString("yyyy/MM/dd");
                     break;
                 case DateTimeFormat.ShortTime:
-                    // Uses the 12-hour "hh" with no AM/PM marker, so 09:00 and 21:00 both print as
-                    // "09:00:00".
-                    d = dtime.ToString("hh:mm:ss");
+                    // The 12-hour "hh" with its AM/PM marker, so 21:00 prints as "09:00:00 PM".
+                    d = dtime.ToString("hh:mm:ss tt");
                     break;
                 case DateTimeFormat.YearAndMonth:
                     d = dtime.ToString("yyyy/MM");
@@ -129,15 +128,13 @@ namespace WELDAZO.Controller
         /// <returns></returns>
         public static string GetString(DateTime dtime, DateTimeFormat _Format)
         {
-            // The value returned here is already formatted text, and it is then used again as a
-            // ToString pattern. Letters such as "d", "M", "y" and "/" inside it are read as format
-            // specifiers again.
+            // The value returned here is already formatted text, so it is returned as it is.
             string format = _GetString(ref dtime, _Format);
 
             if (format == string.Empty)
                 return dtime.ToString();
             else
-                return dtime.ToString(format);
+                return format;
         }
 
         public static string GetString(string timestring, DateTimeFormat _Format)

@@ -321,8 +321,8 @@ namespace WELDAZO.Controller
                 foreach (KeyValuePair<string, string> item in ePlain)
                 {
                     kv = item;
-                    // Keys and values are written as given, without URL encoding.
-                    param.Add(string.Format("{0}={1}", kv.Key, kv.Value));
+                    // Values are URL-encoded, so an '&', '=' or space in one stays in that value.
+                    param.Add(string.Format("{0}={1}", kv.Key, HttpUtility.UrlEncode(kv.Value)));
                 }
                 val = string.Join("&", param.ToArray());
                 param.Clear();
@@ -333,10 +333,10 @@ namespace WELDAZO.Controller
                 foreach (KeyValuePair<string, string> item in eEncrypt)
                 {
                     kv = item;
-                    param.Add(string.Format("{0}={1}", kv.Key, kv.Value));
+                    param.Add(string.Format("{0}={1}", kv.Key, HttpUtility.UrlEncode(kv.Value)));
                 }
-                // All encrypted pairs are joined as one query-like string and encrypted as a
-                // whole; e.g. {a=1, b=2} becomes "<name>=" plus the encryption of "a=1&b=2".
+                // All encrypted pairs are joined as one query string and encrypted as a whole;
+                // e.g. {a=1, b=2} becomes "<name>=" plus the encryption of "a=1&b=2".
                 string EncryptCode = CtrlPage.EncryptCodeWebParamName + "=" + CtrlPage.ParseEncryptedQueryString(string.Join("&", param.ToArray()));
                 if (param.Count > 0)
                 {
@@ -453,6 +453,9 @@ namespace WELDAZO.Controller
                     break;
                 case DataType.UInt64:
                     _columnType = typeof(UInt64);
+                    break;
+                case DataType.Byte:
+                    _columnType = typeof(Byte);
                     break;
                 default:
                     break;

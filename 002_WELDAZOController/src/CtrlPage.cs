@@ -35,7 +35,7 @@ namespace WELDAZO.Controller
             {
                 try
                 {
-                    return System.Web.HttpUtility.ParseQueryString(System.Web.HttpUtility.UrlDecode(CtrlEncryption.Get3DESDecryptedText(_CurrentEncryptedWebParam)));
+                    return System.Web.HttpUtility.ParseQueryString(CtrlEncryption.Get3DESDecryptedText(_CurrentEncryptedWebParam));
                 }
                 catch { }
             }
@@ -113,7 +113,7 @@ namespace WELDAZO.Controller
             {
                 vDirName = vDirName + "/";
             }
-            if (port == "80")
+            if (System.Web.HttpContext.Current.Request.Url.IsDefaultPort)
             {
                 port = string.Empty;
             }
@@ -121,7 +121,7 @@ namespace WELDAZO.Controller
             {
                 port = ":" + port;
             }
-            return "http://" + System.Web.HttpContext.Current.Request.Url.Host + port + vDirName;
+            return System.Web.HttpContext.Current.Request.Url.Scheme + "://" + System.Web.HttpContext.Current.Request.Url.Host + port + vDirName;
         }
         public static string AbsoluteUri
         {

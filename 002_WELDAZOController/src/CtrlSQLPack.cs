@@ -157,6 +157,9 @@ namespace WELDAZO.Controller
                 DataColumn f = (DataColumn)column;
                 if (f.ColumnName.EndsWith("__#Ori#"))//排除不必要欄位
                     continue;
+                // An identity column cannot be set, so it stays out of the SET list.
+                if (f.AutoIncrement)
+                    continue;
                 // With a change-marking row present, only columns whose marker equals "1" are
                 // included.
                 if (_copyRow != null && _copyRow[f.ColumnName].ToString() != "1")
@@ -179,11 +182,17 @@ namespace WELDAZO.Controller
             foreach (DataColumn Key in row.Table.PrimaryKey)
             {
                 DataColumn f = Key;
-                // A key column without an "__#Ori#" copy adds no condition.
+                // A key column without an "__#Ori#" copy is matched on the row's original value,
+                // or on its current value when the row has no original version.
                 if (row.Table.Columns.Contains(f.ColumnName + "__#Ori#")) 
                 {
                     _fieldsStr.Add(string.Format("{0} = @{0}__#Ori#", f.ColumnName));
                     _package.DBParam.Add(string.Format("@{0}__#Ori#", f.ColumnName), row[f.ColumnName + "__#Ori#"]);
+                }
+                else
+                {
+                    _fieldsStr.Add(string.Format("{0} = @{0}__#Ori#", f.ColumnName));
+                    _package.DBParam.Add(string.Format("@{0}__#Ori#", f.ColumnName), row[f, row.HasVersion(DataRowVersion.Original) ? DataRowVersion.Original : DataRowVersion.Current]);
                 }
             }
             _script.SQL = "WHERE " + _fieldsStr.ToStringOf();

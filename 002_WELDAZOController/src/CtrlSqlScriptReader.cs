@@ -43,7 +43,7 @@ namespace WELDAZO.Controller
                     {
                         return r.ReadToEnd();
                     }
-                    catch { }
+                    catch { throw; }
                     finally
                     {
                         r.Close();

@@ -65,6 +65,8 @@ namespace WELDAZO.Controller
                     case "TimeSpan":
                         if (!object.ReferenceEquals(dr[ColumnName], DBNull.Value))
                         {
+                            // A TimeSpan is written as its own text, such as '01:30:00'.
+                            if (dr[ColumnName] is TimeSpan) return string.Format("'{0}'", dr[ColumnName]);
                             DateTime dateVal = Convert.ToDateTime(dr[ColumnName]);
                             return string.Format("'{0}'", CtrlDateTime.GetString(dateVal, DateTimeFormat.Default));
                         }

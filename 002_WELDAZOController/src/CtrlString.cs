@@ -32,8 +32,9 @@ namespace WELDAZO.Controller
                     // are ignored.
                     if (keyvalue.Length == 2)
                     {
-                        // A key that appears twice makes Add throw. Values are not URL-decoded.
-                        d.Add(keyvalue[0], keyvalue[1]);
+                        // A key that appears twice keeps its last value. Values are not
+                        // URL-decoded.
+                        d[keyvalue[0]] = keyvalue[1];
                     }
                 }
                 // Key matching is case-sensitive. For "login=abc&page=1", the key "login" gives

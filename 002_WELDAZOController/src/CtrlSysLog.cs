@@ -40,6 +40,11 @@ namespace WELDAZO.Controller
         private static string _SqlLogDate = string.Empty;
         private static string _ErrorSqlLogDate = string.Empty;
         /// <summary>
+        /// Held around each file write, so that entries written at the same moment take turns on
+        /// the file instead of failing on its lock.
+        /// </summary>
+        private static readonly object _WriteLock = new object();
+        /// <summary>
         /// 获取或设置记录SQLLOG的完整文件名
         ///     修改后，之前的sqllog 将写入到最新的sqllog文件中，每条sqllog记录以日期开头，
         /// 格式为“--$TIME=2007-08-09 15:16:44	$USERID=name	$IP=::1	$WEBSITE=http://localhost/crmCenter/phone/EntrySatisfactionRegUI.aspx”
@@ -237,8 +242,8 @@ namespace WELDAZO.Controller
         #region 内部日志管理对象
         /// <summary>
         /// Each public call creates a new instance that holds the request context. Every write runs
-        /// on its own new thread, with no lock and no queue, so concurrent entries may be written
-        /// out of order.
+        /// on its own new thread, with a lock on the file write but no queue, so concurrent
+        /// entries may be written out of order.
         /// </summary>
         private class LogObject
         {
@@ -266,6 +271,29 @@ namespace WELDAZO.Controller
             public LogObject(HttpContext context)
             {
                 _context = context;
+            }
+
+            /// <summary>
+            /// Starts a writer on its own thread. An exception that the writer throws outside its
+            /// own try, such as a path that can no longer be mapped once the request has ended,
+            /// is kept in ErrorMessage instead of ending the process.
+            /// </summary>
+            /// <param name="writer">The writer to run</param>
+            /// <param name="log">The entry it writes</param>
+            private static void StartWriter(ParameterizedThreadStart writer, string log)
+            {
+                Thread t = new Thread(delegate (object entry)
+                {
+                    try
+                    {
+                        writer(entry);
+                    }
+                    catch (Exception ex)
+                    {
+                        CtrlSysLog.ErrorMessage = ex.Message;
+                    }
+                });
+                t.Start(log);
             }
 
             /// <summary>
@@ -344,8 +372,8 @@ namespace WELDAZO.Controller
                         Directory.CreateDirectory(file.Directory.FullName);
                     }
                     // The file is opened in append mode and closed after each entry. Two threads
-                    // writing at the same moment may collide, and the losing thread only records
-                    // its exception message.
+                    // writing at the same moment take turns on the write lock.
+                    lock (CtrlSysLog._WriteLock)
                     using (StreamWriter w = new StreamWriter(LogFileName, true, Encoding.UTF8))
                     {
                         w.Write(m_log);
@@ -382,8 +410,7 @@ namespace WELDAZO.Controller
                 else
                     b.Append("--$TIME=" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + "\t" + "$ExecutePath=" + ExecutePath + "\r\n");
                 b.Append(log);
-                Thread t = new Thread(new ParameterizedThreadStart(Thread_WriteSysLog));
-                t.Start(b.ToString() + "\r\n");
+                StartWriter(Thread_WriteSysLog, b.ToString() + "\r\n");
             }
             /// <summary>
             /// 记录SQLLOG 线程
@@ -452,6 +479,7 @@ namespace WELDAZO.Controller
                     {
                         Directory.CreateDirectory(file.Directory.FullName);
                     }
+                    lock (CtrlSysLog._WriteLock)
                     using (StreamWriter w = new StreamWriter(LogFileName, true, Encoding.UTF8))
                     {
                         w.Write(m_log);
@@ -530,6 +558,7 @@ namespace WELDAZO.Controller
                     {
                         Directory.CreateDirectory(file.Directory.FullName);
                     }
+                    lock (CtrlSysLog._WriteLock)
                     using (StreamWriter w = new StreamWriter(logFileName, true, Encoding.UTF8))
                     {
                         w.Write(m_log);
@@ -685,13 +714,11 @@ namespace WELDAZO.Controller
                 b.Append(sqlpack.SQL + "\r\n");
                 if (!IsErrorSql)
                 {
-                    Thread t = new Thread(new ParameterizedThreadStart(Thread_WriteSqlLog));
-                    t.Start(b.ToString());
+                    StartWriter(Thread_WriteSqlLog, b.ToString());
                 }
                 else
                 {
-                    Thread t = new Thread(new ParameterizedThreadStart(Thread_WriteErrorSqlLog));
-                    t.Start(b.ToString());
+                    StartWriter(Thread_WriteErrorSqlLog, b.ToString());
                 }
             }
             /// <summary>
@@ -707,8 +734,7 @@ namespace WELDAZO.Controller
                 // gets its own thread, the marker may land before the statement it closes.
                 if (!string.IsNullOrEmpty(comment))
                 {
-                    Thread t = new Thread(new ParameterizedThreadStart(Thread_WriteSqlLog));
-                    t.Start("--(ExecuteTime=" + comment + ")\r\n");
+                    StartWriter(Thread_WriteSqlLog, "--(ExecuteTime=" + comment + ")\r\n");
                 }
             }
         }

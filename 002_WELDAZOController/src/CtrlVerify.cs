@@ -62,14 +62,15 @@ namespace WELDAZO.Controller
             int headrule = 0;
             int totalsum = 0;
             int idx = 0;
-            // ToString() and Substring both throw on null; Substring(0, 1) also throws on an empty
-            // string, before the length check.
+            // ToString() throws on null; an empty string gives an empty head and fails the length
+            // check.
             ID_Number = ID_Number.ToString().ToUpper();
 
-            String head = ID_Number.Substring(0, 1);
+            String head = Strings.Left(ID_Number, 1);
             bool booleanChecked = false;
 
-            if (ID_Number.Length == 10)
+            // The nine characters after the letter must be digits, so that each converts.
+            if (ID_Number.Length == 10 && Regex.IsMatch(ID_Number, "^.[0-9]{9}$"))
             {
                 if (IsNatural_English(head))
                 {

@@ -371,6 +371,13 @@ namespace WELDAZO.Controller
                 if (tCtrl.SelectedIndex > -1)
                     return ((RadioButtonList)Ctrl).SelectedValue;
             }
+            else if (Ctrl is CheckBoxList)
+            {
+                // The first checked item's value, as _SetVal checks one item.
+                CheckBoxList tCtrl = (CheckBoxList)Ctrl;
+                if (tCtrl.SelectedIndex > -1)
+                    return tCtrl.SelectedValue;
+            }
             else if (Ctrl is HiddenField)
             {
                 return ((HiddenField)Ctrl).Value;

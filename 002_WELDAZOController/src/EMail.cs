@@ -145,9 +145,10 @@ namespace WELDAZO.Controller
                 smtpObj.UseDefaultCredentials = UseDefaultCredentials;
                 smtpObj.EnableSsl = SmtpEnableSsl;
                 smtpObj.DeliveryMethod = SmtpDeliveryMethod.Network;
-                // Credentials are always set from the user name and password, even when
-                // UseDefaultCredentials is true.
-                smtpObj.Credentials = new System.Net.NetworkCredential(CredentialUserName, CredentialPassword);
+                // The user name and password are used only when UseDefaultCredentials is false, so
+                // they do not replace the default credentials.
+                if (!UseDefaultCredentials)
+                    smtpObj.Credentials = new System.Net.NetworkCredential(CredentialUserName, CredentialPassword);
 
                 System.Net.Mail.MailMessage oMessage = new System.Net.Mail.MailMessage();
                 oMessage.Priority = this.Priority;
@@ -165,9 +166,12 @@ namespace WELDAZO.Controller
                 }
 
 
-                smtpObj.Send(oMessage); //寄出Mail
-                // Not reached if Send throws, so the temporary message is then left undisposed.
-                oMessage.Dispose();
+                // The client and the temporary message are disposed whether or not Send throws.
+                using (smtpObj)
+                using (oMessage)
+                {
+                    smtpObj.Send(oMessage); //寄出Mail
+                }
             }
             catch
             {

@@ -97,8 +97,8 @@ namespace WELDAZO.Controller
                         Mm = 0;
 
                         // The number of digits decides the layout. 1 to 3 digits is a day, a
-                        // month, or a year plus month. 4 digits is month and day, or a calendar
-                        // year. 5 digits is a Minguo year and month. 6 to 8 digits is a full date,
+                        // month, or a year plus month. 4 digits is month and day, a calendar year,
+                        // or a two-digit Minguo year and month. 5 digits is a Minguo year and month. 6 to 8 digits is a full date,
                         // or a calendar year and month when the length is 6.
                         switch (tempDate.Length)
                         {
@@ -109,10 +109,9 @@ namespace WELDAZO.Controller
                                 intMm = 0;
                                 if (tempDate.Length > 0)
                                 {
-                                    // Converts parDate, not tempDate, so input that still contains
-                                    // non-digit characters can throw here and end with an empty
-                                    // string.
-                                    intMm = Convert.ToInt32(parDate);
+                                    // Converts the digits alone, so a leftover separator is
+                                    // dropped.
+                                    intMm = Convert.ToInt32(tempDate);
                                 }
 
                                 if (intMm > 12 | intMm == 0)                   //卡在12與0之外 = 日，月從原來期間取得
@@ -270,6 +269,10 @@ namespace WELDAZO.Controller
                                         {
                                             Mm = DateAndTime.Now.Month;
                                         }
+                                    }
+                                    else                    // A two-digit Minguo year and month, such as 98-7
+                                    {
+                                        Mm = Convert.ToInt32(Strings.Right(tempDate, 2));
                                     }
                                 }
                                 else

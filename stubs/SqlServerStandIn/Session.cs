@@ -23,6 +23,7 @@ namespace SqlServerStandIn
         private readonly string _databaseFile;
         private SqliteConnection _db;
         private long _transactionId;
+        private bool _inTransaction;
 
         /// <summary>
         /// A session over an accepted client.
@@ -274,15 +275,18 @@ namespace SqlServerStandIn
                 {
                     case 5:
                         Run("BEGIN");
+                        _inTransaction = true;
                         descriptor = BitConverter.GetBytes(++_transactionId);
                         w.EnvChange(8, descriptor, new byte[0], false);
                         break;
                     case 7:
                         Run("COMMIT");
+                        _inTransaction = false;
                         w.EnvChange(9, new byte[0], descriptor, false);
                         break;
                     case 8:
                         Run("ROLLBACK");
+                        _inTransaction = false;
                         w.EnvChange(10, new byte[0], descriptor, false);
                         break;
                 }
@@ -319,8 +323,12 @@ namespace SqlServerStandIn
                 {
                     if (statement.StartsWith("VACUUM INTO", StringComparison.Ordinal))
                     {
-                        // A backup copies what is committed, from a connection of its own, so it
-                        // also runs while this connection holds a transaction.
+                        // As on SQL Server, a backup is refused inside a transaction; it copies
+                        // what is committed, from a connection of its own.
+                        if (_inTransaction)
+                        {
+                            throw new SqliteException("Cannot perform a backup or restore operation within a transaction.");
+                        }
                         using (SqliteConnection other = OpenDatabase(_databaseFile))
                         using (SqliteCommand backup = other.CreateCommand())
                         {

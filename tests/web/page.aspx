@@ -12,7 +12,7 @@
             case "link":
                 WebParam link = new WebParam();
                 link.Add("id", 7);
-                link.AddToEncrypt("secret", "s3 cr=t");
+                link.AddToEncrypt("secret", "s3 cr=t&x+y");
                 output.Text = HttpUtility.HtmlEncode("page.aspx?" + link);
                 break;
             case "go":

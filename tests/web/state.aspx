@@ -14,7 +14,8 @@
                 CtrlSession.SetVal("t", 42);
                 CtrlSession.Timeout = 5;
                 CtrlApplication.SetVal("a", "shared");
-                CtrlCache.SetVal("c", "cached", 5);
+                CtrlCache.SetVal("c", "old", 5);
+                CtrlCache.SetVal("c", "cached", 5, System.Web.Caching.CacheItemPriority.High);
                 break;
             case "remove":
                 CtrlSession.Remove("s");

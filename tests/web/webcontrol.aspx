@@ -20,6 +20,8 @@
         Ctrl.Val(date, "2024/05/07");
         Ctrl.Val(amount, "1234.5");
         Ctrl.ValByID(form1, "hidden", "h1");
+        Control picked = pick;
+        CtrlWebControl.SetVal(ref picked, "x");
 
         DataTable people = new DataTable();
         people.Columns.Add("Name");
@@ -48,8 +50,10 @@
         {
             names.Add(r["Name"].ToString());
         }
-        output.Text = HttpUtility.HtmlEncode(string.Format("text={0}|flag={1}|kind={2}|date={3}|amount={4}|hidden={5}|rows={6}",
-            Ctrl.Val(text), Ctrl.Val(flag), Ctrl.Val(kind), Ctrl.Val(date), Ctrl.Val(amount), Ctrl.ValByID(form1, "hidden"), string.Join(",", names.ToArray())));
+        CheckBoxList checkList = pick;
+        output.Text = HttpUtility.HtmlEncode(string.Format("text={0}|flag={1}|kind={2}|date={3}|amount={4}|hidden={5}|rows={6}|pick={7}",
+            Ctrl.Val(text), Ctrl.Val(flag), Ctrl.Val(kind), Ctrl.Val(date), Ctrl.Val(amount), Ctrl.ValByID(form1, "hidden"), string.Join(",", names.ToArray()),
+            CtrlWebControl.GetVal(ref checkList)));
     }
 </script>
 <!DOCTYPE html>
@@ -63,6 +67,7 @@
         <wz:DatePickerTextBox ID="date" runat="server" />
         <wz:DecimalTextBox ID="amount" runat="server" DecimalPoint="2" />
         <asp:HiddenField ID="hidden" runat="server" />
+        <asp:CheckBoxList ID="pick" runat="server"><asp:ListItem Value="x" /><asp:ListItem Value="y" /></asp:CheckBoxList>
         <asp:DropDownList ID="lost" runat="server" />
         <asp:GridView ID="grid" runat="server" AutoGenerateColumns="false">
             <Columns>
