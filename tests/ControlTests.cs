@@ -1,7 +1,9 @@
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Net;
 using System.Text.RegularExpressions;
 using System.Web;
+using WELDAZO.ServerControl;
 using Xunit;
 
 namespace WELDAZO.Tests
@@ -32,6 +34,11 @@ namespace WELDAZO.Tests
             Assert.Contains("Action: Search, search: abc", page);
             page = b.Post("Default.aspx", new Dictionary<string, string> { { "toolbar$txtSearch", "a & b < c" }, { "toolbar$delete", "刪除" } });
             Assert.Contains("Action: Delete, search: a &amp; b &lt; c", page);
+
+            // The designer writes UseCancelButton="false" into the markup, as it is not the default.
+            ToolBarStyle designed = new ToolBarStyle();
+            designed.UseCancelButton = false;
+            Assert.True(TypeDescriptor.GetProperties(designed)["UseCancelButton"].ShouldSerializeValue(designed));
         }
 
         [Fact]
@@ -48,9 +55,9 @@ namespace WELDAZO.Tests
         public void PagerLinksKeepTheQueryAndCountTheTable()
         {
             Browser b = new Browser();
-            string page = b.Get("Default.aspx?page=5&x=1");
+            string page = b.Get("Default.aspx?page=5&x=1%262");
             string pager = Regex.Match(page, "<table class=\"PagerStyle1\">.*?</table>", RegexOptions.Singleline).Value;
-            Assert.Equal(new[] { "1", "3", "4", "6", "7", "10" }, Browser.Captures(pager, "<a href=\"/Default.aspx\\?page=(\\d+)&amp;x=1\">\\1</a>"));
+            Assert.Equal(new[] { "1", "3", "4", "6", "7", "10" }, Browser.Captures(pager, "<a href=\"/Default.aspx\\?page=(\\d+)&amp;x=1%262\">\\1</a>"));
             Assert.Contains("<td class=\"current\">5</td>", pager);
             Assert.Contains("title=\"上一頁\">&laquo;</a>", pager);
             Assert.Contains("title=\"下一頁\">&raquo;</a>", pager);

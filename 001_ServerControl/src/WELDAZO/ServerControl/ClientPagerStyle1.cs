@@ -247,9 +247,9 @@ namespace WELDAZO.ServerControl
                     // the window is still 5 wide.
                     getPageStart += totalPageCount - (CurrentPageIndex + diffCount);
 
-                    // The shift can reach 0 when there are only a few pages, so the start is
-                    // raised back to page 1.
-                    if (getPageStart == 0)
+                    // The shift can reach 0 or below when there are only a few pages, so the start
+                    // is raised back to page 1.
+                    if (getPageStart < 1)
                         getPageStart = 1;
                 }
             }
@@ -329,9 +329,7 @@ namespace WELDAZO.ServerControl
                 tblRow.Cells.Insert(0, tblCell);                
             }
 
-            // This also runs when CurrentPageIndex is beyond the last page, because only equality
-            // is tested.
-            if (CurrentPageIndex != totalPageCount) //如果現不在的最後一頁
+            if (CurrentPageIndex < totalPageCount) //如果現不在的最後一頁
             {
                 pageLink = new HtmlAnchor();
                 p = new Controller.WebParam();

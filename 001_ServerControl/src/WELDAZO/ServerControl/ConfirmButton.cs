@@ -2,6 +2,7 @@ using System;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.ComponentModel;
+using System.Web;
 
 namespace WELDAZO.ServerControl
 {
@@ -33,16 +34,17 @@ namespace WELDAZO.ServerControl
             string onclick = string.Empty;
             if (this.EnableConfirmAgain)
             {
-                // Quotes are stripped so the text cannot end the JavaScript string literal. If the
+                // Quotes are stripped so the text cannot end the JavaScript string literal, and line
+                // breaks and backslashes are escaped so it stays one valid literal. If the
                 // first dialog is cancelled the handler returns false and the postback is
                 // cancelled. Otherwise the second dialog decides.
-                onclick = "if(confirm('" + ConfirmText.Replace("'", string.Empty).Replace("\"", string.Empty) + "')){" +
-                  "return confirm('" + ConfirmAgainText.Replace("'", string.Empty).Replace("\"", string.Empty) + "');}else{return false;}";
+                onclick = "if(confirm('" + HttpUtility.JavaScriptStringEncode(ConfirmText.Replace("'", string.Empty).Replace("\"", string.Empty)) + "')){" +
+                  "return confirm('" + HttpUtility.JavaScriptStringEncode(ConfirmAgainText.Replace("'", string.Empty).Replace("\"", string.Empty)) + "');}else{return false;}";
             }
             else
             {
                 // Returning false from onclick cancels the postback.
-                onclick = string.Format("return confirm('{0}');", ConfirmText.Replace("'", string.Empty).Replace("\"", string.Empty));
+                onclick = string.Format("return confirm('{0}');", HttpUtility.JavaScriptStringEncode(ConfirmText.Replace("'", string.Empty).Replace("\"", string.Empty)));
             }
             // Added at render time, so the confirm texts set during the page life cycle are the
             // ones used.

@@ -65,10 +65,11 @@ namespace WELDAZO.ServerControl
         {
             get
             {
-                double _val = this.DefaultValue;
-                // If TryParse fails, it sets _val to 0, so DefaultValue is not actually used as
-                // the fallback.
-                double.TryParse(Controller.CtrlMath.GetValue(base.Text).ToString(), out _val);
+                double _val;
+                // Text that does not parse, once its thousands separators are dropped, gives
+                // DefaultValue.
+                if (!double.TryParse(base.Text.Replace(",", string.Empty), out _val))
+                    _val = this.DefaultValue;
 
                 return Math.Round(_val, this.DecimalPoint);
             }

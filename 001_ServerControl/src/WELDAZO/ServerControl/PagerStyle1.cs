@@ -307,8 +307,8 @@ namespace WELDAZO.ServerControl
                     // Near the end the window is shifted left by the overrun. For example, page 19
                     // of 20 gives begin 17 + (20 - 21) = 16 and end 20.
                     begin_page += (total_page - (this.CurrentPageIndex + every_count_end));
-                    // Stops the shift from leaving a page 0.
-                    if (begin_page == 0) begin_page = 1;
+                    // Stops the shift from leaving a page 0 or below.
+                    if (begin_page < 1) begin_page = 1;
                 }
             }
 
@@ -399,7 +399,7 @@ namespace WELDAZO.ServerControl
 
 
             //下一頁
-            if (this.CurrentPageIndex != total_page)
+            if (this.CurrentPageIndex < total_page)
             {
                 htmlAnchor = new HtmlAnchor();
                 wp = new WELDAZO.Controller.WebParam();

@@ -6,7 +6,7 @@ namespace WELDAZO.ServerControl
 {
     [System.Web.UI.ToolboxData("<{0}:ToolBarStyle runat=server />")]
     [System.ComponentModel.DefaultProperty("SearchValue")]
-    [System.ComponentModel.DefaultEvent("OnToolBarClick")]
+    [System.ComponentModel.DefaultEvent("ToolBarClick")]
     public class ToolBarStyle : System.Web.UI.WebControls.CompositeControl
     {
         #region "變數區"
@@ -363,14 +363,13 @@ namespace WELDAZO.ServerControl
         /// <summary>
         /// 使用取消按鈕
         /// </summary>
-        [System.ComponentModel.DefaultValue(false)]
+        [System.ComponentModel.DefaultValue(true)]
         public bool UseCancelButton
         {
             get
             {
-                // A missing entry is read as true, which differs from the DefaultValue(false)
-                // attribute. This means the designer's default and the runtime default are not the
-                // same.
+                // A missing entry is read as true, as the DefaultValue(true) attribute tells the
+                // designer.
                 string _flag = (string)ViewState["cnl"];
                 return ((_flag == null ? "1" : _flag) == "1");
             }
