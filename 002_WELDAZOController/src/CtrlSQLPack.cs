@@ -184,16 +184,11 @@ namespace WELDAZO.Controller
                 DataColumn f = Key;
                 // A key column without an "__#Ori#" copy is matched on the row's original value,
                 // or on its current value when the row has no original version.
-                if (row.Table.Columns.Contains(f.ColumnName + "__#Ori#")) 
-                {
-                    _fieldsStr.Add(string.Format("{0} = @{0}__#Ori#", f.ColumnName));
-                    _package.DBParam.Add(string.Format("@{0}__#Ori#", f.ColumnName), row[f.ColumnName + "__#Ori#"]);
-                }
-                else
-                {
-                    _fieldsStr.Add(string.Format("{0} = @{0}__#Ori#", f.ColumnName));
-                    _package.DBParam.Add(string.Format("@{0}__#Ori#", f.ColumnName), row[f, row.HasVersion(DataRowVersion.Original) ? DataRowVersion.Original : DataRowVersion.Current]);
-                }
+                object original = row.Table.Columns.Contains(f.ColumnName + "__#Ori#")
+                    ? row[f.ColumnName + "__#Ori#"]
+                    : row[f, row.HasVersion(DataRowVersion.Original) ? DataRowVersion.Original : DataRowVersion.Current];
+                _fieldsStr.Add(string.Format("{0} = @{0}__#Ori#", f.ColumnName));
+                _package.DBParam.Add(string.Format("@{0}__#Ori#", f.ColumnName), original);
             }
             _script.SQL = "WHERE " + _fieldsStr.ToStringOf();
 
