@@ -173,7 +173,7 @@ namespace WELDAZO.Controller
         /// <param name="DataType">該欄位的資料型態</param>
         public void Add(string ColumnName, string ControlId, DataType DataType)
         {
-            _ComparisonTableObjectList.Add(new ComparisonTableObject(ColumnName.ToString(), ControlId, DataType));
+            _ComparisonTableObjectList.Add(new ComparisonTableObject(ColumnName, ControlId, DataType));
         }
 
         /// <summary>

@@ -27,8 +27,7 @@ namespace WELDAZO.Controller
         public static object GetVal(string key)
         {
             // Returns null when the key is not present.
-            object val = HttpContext.Current.Application.Get(key);
-            return val;
+            return HttpContext.Current.Application.Get(key);
         }
         /// <summary>
         /// 移除指定Application

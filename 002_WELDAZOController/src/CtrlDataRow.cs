@@ -38,9 +38,8 @@ namespace WELDAZO.Controller
                         if (!dr.Table.ExtendedProperties.ContainsKey("IsAddOringnalPrimaryKeyColumn"))
                         {
                             DataTable Tbl = dr.Table;
-                            foreach (DataColumn _dc in dr.Table.PrimaryKey)
+                            foreach (DataColumn _PrimaryKeyColumn in dr.Table.PrimaryKey)
                             {
-                                DataColumn _PrimaryKeyColumn = _dc;
                                 string _OriginalPrimaryKey = _PrimaryKeyColumn.ColumnName + "__#Ori#";
                                 // The copy column has the key's type; adding it fails if a column
                                 // with that name already exists.
@@ -69,9 +68,8 @@ namespace WELDAZO.Controller
                         {
                             DataTable _copy = _ds.Tables["Copy_" + dr.Table.TableName];
                             StringOf _strFilter = new StringOf(" AND ");
-                            foreach (DataColumn item in _copy.PrimaryKey)
+                            foreach (DataColumn dataColumn in _copy.PrimaryKey)
                             {
-                                DataColumn dataColumn = item;
                                 _strFilter.Add(string.Format("{0}='{1}'", dataColumn.ColumnName, dr[dataColumn.ColumnName].ToString().Replace("'", "''")));
                             }
                             // Lookup failures, such as a filter the Select syntax cannot parse,

@@ -36,13 +36,13 @@ namespace WELDAZO.Controller
                 //取最後一筆資料
                 dr = dt.Rows[dt.Rows.Count - 1];
                 // Throws if the last row's value is DBNull or not an integer.
-                maxval = int.Parse(dr[columnName.ToString()].ToString());
+                maxval = int.Parse(dr[columnName].ToString());
             }
 
             maxval++;
             AddNewEmptyRow(ref dt);
             DataRow newdr = dt.Rows[dt.Rows.Count - 1];
-            CtrlDataRow.SetVal(ref newdr, columnName.ToString(), maxval);
+            CtrlDataRow.SetVal(ref newdr, columnName, maxval);
 
         }
 
@@ -51,8 +51,7 @@ namespace WELDAZO.Controller
         #region Public
         public static void AddNewEmptyRow(ref DataTable dt)
         {
-            DataRow dr;
-            dr = dt.NewRow();
+            DataRow dr = dt.NewRow();
             dt.Rows.Add(dr);
         }
 

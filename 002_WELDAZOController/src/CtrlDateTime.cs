@@ -289,8 +289,7 @@ namespace WELDAZO.Controller
         {
             // Unlike the int overload, this returns the raw "yyyy/M/d" text without culture
             // formatting, for example "2024/2/29".
-            string d = string.Format("{0}/{1}/{2}", obj.Year.ToString(), obj.Month.ToString(), DateTime.DaysInMonth(obj.Year, obj.Month).ToString());
-            return d;
+            return string.Format("{0}/{1}/{2}", obj.Year.ToString(), obj.Month.ToString(), DateTime.DaysInMonth(obj.Year, obj.Month).ToString());
         }
 
         /// <summary>
@@ -346,8 +345,7 @@ namespace WELDAZO.Controller
                     break;
                 case Periods.The_last_third_part_of_a_month:
                     _BeginDayOfMonth = 21;
-                    string ends_arg = CtrlDateTime.GetEndDateOfMonth(Year, Month);
-                    _EndDayOfMonth = DateTime.Parse(ends_arg).Day - 21;
+                    _EndDayOfMonth = DateTime.Parse(GetEndDateOfMonth(Year, Month)).Day - 21;
                     break;
                 default:
                     break;

@@ -60,8 +60,7 @@ namespace WELDAZO.Controller
         }
         public static void WriteToClient(string HtmlContent, string ContentType, string AsFileName)
         {
-            System.Text.Encoding FileHeaderEncoding = System.Text.Encoding.UTF8;
-            _WriteToClient(HtmlContent, ContentType, FileHeaderEncoding, AsFileName);
+            _WriteToClient(HtmlContent, ContentType, System.Text.Encoding.UTF8, AsFileName);
         }
         public static void WriteToClientAsExcel(string HtmlContent, System.Text.Encoding FileHeaderEncoding, string AsFileName)
         {
@@ -69,8 +68,7 @@ namespace WELDAZO.Controller
         }
         public static void WriteToClientAsExcel(string HtmlContent, string AsFileName)
         {
-            System.Text.Encoding FileHeaderEncoding = System.Text.Encoding.UTF8;
-            _WriteToClient(HtmlContent, "application/ms-excel", FileHeaderEncoding, AsFileName);
+            _WriteToClient(HtmlContent, "application/ms-excel", System.Text.Encoding.UTF8, AsFileName);
         }
         public static HttpContext Current
         {
@@ -230,13 +228,13 @@ namespace WELDAZO.Controller
 
                                 if (MenuID.Length > 0)
                                 {
-                                    string[] MenuArray1 = MenuID.Split(System.Convert.ToChar("&"));
+                                    string[] MenuArray1 = MenuID.Split('&');
 
                                     if (MenuArray1.Length > 0)
                                     {
                                         foreach (string each in MenuArray1)
                                         {
-                                            string[] MenuArray2 = each.Split(System.Convert.ToChar("="));
+                                            string[] MenuArray2 = each.Split('=');
 
                                             if (MenuArray2.Length == 2)
                                             {
@@ -329,8 +327,7 @@ namespace WELDAZO.Controller
         }
         public static void Go()
         {
-            string url = CurrentPageName;
-            _Go(url);
+            _Go(CurrentPageName);
         }
         public static void Go(string PageName)
         {

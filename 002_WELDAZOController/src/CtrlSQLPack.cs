@@ -55,24 +55,21 @@ namespace WELDAZO.Controller
             StringOf _fieldsStr = new StringOf(", ");
             StringOf _valuesStr = new StringOf(", ");
             string _AutoIncrementIDCname = string.Empty;
-            DataColumn f;
 
             // Only the first auto-increment key column is taken, and only that one is left out of
             // the insert.
             foreach (DataColumn Key in row.Table.PrimaryKey)
             {
-                f = Key;
-                if (f.AutoIncrement)
+                if (Key.AutoIncrement)
                 {
-                    _AutoIncrementIDCname = f.ColumnName;
+                    _AutoIncrementIDCname = Key.ColumnName;
                     break;
                 }
             }
             // Column names and values are built in two passes over the same column order so they
             // stay aligned.
-            foreach (object column in row.Table.Columns)
+            foreach (DataColumn f in row.Table.Columns)
             {
-                f = (DataColumn)column;
                 if (f.ColumnName == _AutoIncrementIDCname)
                     continue;
                 // Columns ending in "__#Ori#" hold original key values added by CtrlDataRow and
@@ -81,9 +78,8 @@ namespace WELDAZO.Controller
                     continue;
                 _fieldsStr.Add(f.ColumnName);
             }
-            foreach (object column in row.Table.Columns)
+            foreach (DataColumn f in row.Table.Columns)
             {
-                f = (DataColumn)column;
                 if (f.ColumnName == _AutoIncrementIDCname)
                     continue;
                 if (f.ColumnName.EndsWith("__#Ori#"))//排除不必要欄位
@@ -133,9 +129,8 @@ namespace WELDAZO.Controller
                 {
                     DataTable _copy = row.Table.DataSet.Tables["Copy_" + row.Table.TableName];
                     StringOf _strFilter = new StringOf(" AND ");
-                    foreach (DataColumn item in _copy.PrimaryKey)
+                    foreach (DataColumn dataColumn in _copy.PrimaryKey)
                     {
-                        DataColumn dataColumn = item;
                         // Key values are written into a Select filter with single quotes doubled,
                         // e.g. O'Neil becomes 'O''Neil'.
                         _strFilter.Add(string.Format("{0}='{1}'", dataColumn.ColumnName, row[dataColumn.ColumnName].ToString().Replace("'", "''")));
@@ -152,9 +147,8 @@ namespace WELDAZO.Controller
             SQLPack _package = new SQLPack();
             SQLScript _script = new SQLScript();
             StringOf _fieldsStr = new StringOf(", ");
-            foreach (object column in row.Table.Columns)
+            foreach (DataColumn f in row.Table.Columns)
             {
-                DataColumn f = (DataColumn)column;
                 if (f.ColumnName.EndsWith("__#Ori#"))//排除不必要欄位
                     continue;
                 // An identity column cannot be set, so it stays out of the SET list.
@@ -179,9 +173,8 @@ namespace WELDAZO.Controller
             _fieldsStr = new StringOf(" AND ");
             // The WHERE clause uses the "__#Ori#" copies so a row whose key was edited is still
             // found by its old key.
-            foreach (DataColumn Key in row.Table.PrimaryKey)
+            foreach (DataColumn f in row.Table.PrimaryKey)
             {
-                DataColumn f = Key;
                 // A key column without an "__#Ori#" copy is matched on the row's original value,
                 // or on its current value when the row has no original version.
                 object original = row.Table.Columns.Contains(f.ColumnName + "__#Ori#")
@@ -207,9 +200,8 @@ namespace WELDAZO.Controller
             SQLScript _script = new SQLScript();
             StringOf _fieldsStr = new StringOf(" AND ");
 
-            foreach (DataColumn Key in row.Table.PrimaryKey)
+            foreach (DataColumn f in row.Table.PrimaryKey)
             {
-                DataColumn f = Key;
                 _fieldsStr.Add(string.Format("{0} = @{0}", f.ColumnName));
                 // A deleted row's current values cannot be read, so the original version supplies
                 // the key.

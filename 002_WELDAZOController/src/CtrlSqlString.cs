@@ -76,7 +76,7 @@ namespace WELDAZO.Controller
 
             return "NULL";
         }
-        private static string GetVal(ref DataRow dr, ref DataColumn dc)
+        private static string GetVal(ref DataRow dr, DataColumn dc)
         {
             string colName = dc.ColumnName;
             return GetVal(ref dr, ref colName);
@@ -92,12 +92,9 @@ namespace WELDAZO.Controller
         {
             if (null != dr)
             {
-                string tableName = TableName;
                 List<string> ColumnList = new List<string>();
-                DataColumn dc;
-                foreach (DataColumn dci in dr.Table.Columns)
+                foreach (DataColumn dc in dr.Table.Columns)
                 {
-                    dc = dci;
                     if (true == dc.AutoIncrement)
                     {
                         //Nothing
@@ -109,20 +106,18 @@ namespace WELDAZO.Controller
                 SQLScript sqlObj = new SQLScript();
                 // Each assignment to SQL appends to the script rather than replacing it, which is
                 // how the statement is built piece by piece.
-                sqlObj.SQL = string.Format("INSERT INTO {0} (", tableName);
+                sqlObj.SQL = string.Format("INSERT INTO {0} (", TableName);
                 sqlObj.SQL = string.Join(",", ColumnList.ToArray());
                 sqlObj.SQL = ") VALUES (";
                 ColumnList.Clear();
-                foreach (DataColumn dci in dr.Table.Columns)
+                foreach (DataColumn dc in dr.Table.Columns)
                 {
-                    dc = dci;
-                    DataColumn dco = dc;
                     if (true == dc.AutoIncrement)
                     {
                         //Nothing
                     }
                     else
-                        ColumnList.Add(GetVal(ref dr, ref dco));
+                        ColumnList.Add(GetVal(ref dr, dc));
                 }
                 sqlObj.SQL = string.Join(",", ColumnList.ToArray());
                 sqlObj.SQL = ")";
@@ -140,12 +135,9 @@ namespace WELDAZO.Controller
         {
             if (null != dr)
             {
-                string tableName = TableName;
                 List<string> ColumnList = new List<string>();
-                DataColumn dc;
-                foreach (DataColumn dci in dr.Table.Columns)
+                foreach (DataColumn dc in dr.Table.Columns)
                 {
-                    dc = dci;
                     if (dc.ColumnName == AutoIncrementColumnName)
                     {
                         //Nothing
@@ -155,20 +147,18 @@ namespace WELDAZO.Controller
                 }
 
                 SQLScript sqlObj = new SQLScript();
-                sqlObj.SQL = string.Format("INSERT INTO {0} (", tableName);
+                sqlObj.SQL = string.Format("INSERT INTO {0} (", TableName);
                 sqlObj.SQL = string.Join(",", ColumnList.ToArray());
                 sqlObj.SQL = ") VALUES (";
                 ColumnList.Clear();
-                foreach (DataColumn dci in dr.Table.Columns)
+                foreach (DataColumn dc in dr.Table.Columns)
                 {
-                    dc = dci;
-                    DataColumn dco = dc;
                     if (dc.ColumnName == AutoIncrementColumnName)
                     {
                         //Nothing
                     }
                     else
-                        ColumnList.Add(GetVal(ref dr, ref dco));
+                        ColumnList.Add(GetVal(ref dr, dc));
                 }
                 sqlObj.SQL = string.Join(",", ColumnList.ToArray());
                 sqlObj.SQL = ")";
@@ -193,14 +183,10 @@ namespace WELDAZO.Controller
 
                 //寫入列表
                 List<string> ColumnList = new List<string>();
-                DataColumn dc;
-                DataColumn dco;
                 bool IsPrimary;
 
-                foreach (DataColumn dci in dr.Table.Columns)
+                foreach (DataColumn dc in dr.Table.Columns)
                 {
-                    dc = dci;
-                    dco = dc;
                     IsPrimary = false;
                     if (PrimaryKey.Length > 0)
                     {
@@ -216,18 +202,16 @@ namespace WELDAZO.Controller
 
                     if (false == IsPrimary)
                     {
-                        ColumnList.Add(string.Format("{0} = {1}", GetColumnName(dc), GetVal(ref dr, ref dco)));
+                        ColumnList.Add(string.Format("{0} = {1}", GetColumnName(dc), GetVal(ref dr, dc)));
                     }
                 }
 
                 sqlObj.SQL = string.Format("UPDATE {0} SET", TableName);
                 sqlObj.SQL = string.Join(",", ColumnList.ToArray());
                 sqlObj.SQL = "WHERE 1=1";
-                foreach (DataColumn pi in PrimaryKey)
+                foreach (DataColumn dc in PrimaryKey)
                 {
-                    dc = pi;
-                    dco = dc;
-                    sqlObj.SQL = string.Format("AND {0} = {1}", GetColumnName(dc), GetVal(ref dr, ref dco));
+                    sqlObj.SQL = string.Format("AND {0} = {1}", GetColumnName(dc), GetVal(ref dr, dc));
                 }
                 return sqlObj.SQL;
             }
@@ -246,12 +230,9 @@ namespace WELDAZO.Controller
                 //寫入列表
                 sqlObj.SQL = string.Format("DELETE FROM {0}", TableName);
                 sqlObj.SQL = "WHERE 1=1";
-                DataColumn dc, dco;
-                foreach (DataColumn p in PrimaryKey)
+                foreach (DataColumn dc in PrimaryKey)
                 {
-                    dc = p;
-                    dco = dc;
-                    sqlObj.SQL = string.Format("AND {0} = {1}", GetColumnName(dc), GetVal(ref dr, ref dco));
+                    sqlObj.SQL = string.Format("AND {0} = {1}", GetColumnName(dc), GetVal(ref dr, dc));
                 }
 
                 return sqlObj.SQL;

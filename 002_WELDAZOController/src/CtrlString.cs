@@ -22,12 +22,11 @@ namespace WELDAZO.Controller
             // A null ModeParams throws here, but an empty string returns an empty string.
             if (ModeParams.Length > 0)
             {
-                string[] ParamArray = ModeParams.Split(Convert.ToChar("&"));
+                string[] ParamArray = ModeParams.Split('&');
                 Dictionary<string, string> d = new Dictionary<string, string>();
                 foreach (string item in ParamArray)
                 {
-                    string[] keyvalue = null;
-                    keyvalue = item.Split(Convert.ToChar("="));
+                    string[] keyvalue = item.Split('=');
                     // Pairs without exactly one "=" are skipped. For example, "a=b=c" and "flag"
                     // are ignored.
                     if (keyvalue.Length == 2)

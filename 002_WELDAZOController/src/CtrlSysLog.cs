@@ -8,7 +8,6 @@ using System.Web;
 using System.IO;
 using System.Windows.Forms;
 using System.Threading;
-using WELDAZO.Controller;
 namespace WELDAZO.Controller
 {
     /// <summary>
@@ -398,9 +397,7 @@ namespace WELDAZO.Controller
             /// </remarks>
             public void AddSysLog(string log)
             {
-                bool HasContext = true;
-                if (_context == null)
-                    HasContext = false;
+                bool HasContext = _context != null;
                 // With a web context the path is the request URL. Otherwise it is the
                 // application's startup directory.
                 string ExecutePath = _context != null ? _context.Request.Url.AbsoluteUri : Application.StartupPath;
@@ -514,7 +511,7 @@ namespace WELDAZO.Controller
                         CtrlSysLog._ErrorSqlLogDate = DateTime.Now.ToString("yyyy-MM-dd");
                         CtrlSysLog._ErrorSqlLogFileFullName =
                             new FileInfo(CtrlSysLog._ErrorSqlLogFileFullName).Directory.FullName +"\\"+
-                            CtrlSysLog._ErrorSqlLogDate +"_ERRORSQL" + ".log";
+                            CtrlSysLog._ErrorSqlLogDate +"_ERRORSQL.log";
                     }
                     logFileName = CtrlSysLog._ErrorSqlLogFileFullName;
                     file = new FileInfo(logFileName);
@@ -529,7 +526,7 @@ namespace WELDAZO.Controller
                     {
                         if (string.IsNullOrEmpty(logFileName.Trim()))
                         {
-                            file = new FileInfo(_context.Server.MapPath("~/#SQL.LOG/ERRORSQL" + ".log"));
+                            file = new FileInfo(_context.Server.MapPath("~/#SQL.LOG/ERRORSQL.log"));
                         }
                         else
                         {
@@ -540,7 +537,7 @@ namespace WELDAZO.Controller
                     {
                         if (string.IsNullOrEmpty(logFileName.Trim()))
                         {
-                            file = new FileInfo(Application.StartupPath + "\\#SQL.LOG/ERRORSQL" + ".log");
+                            file = new FileInfo(Application.StartupPath + "\\#SQL.LOG/ERRORSQL.log");
                         }
                         else
                         {
@@ -549,7 +546,7 @@ namespace WELDAZO.Controller
                     }
                     // The result is a daily file such as "#SQL.LOG\2010-09-09_ERRORSQL.log". This
                     // writer has no sleep after the write.
-                    logFileName = file.Directory.FullName + "\\" + CtrlSysLog._ErrorSqlLogDate + "_ERRORSQL" + ".log";
+                    logFileName = file.Directory.FullName + "\\" + CtrlSysLog._ErrorSqlLogDate + "_ERRORSQL.log";
                     CtrlSysLog._ErrorSqlLogFileFullName = logFileName;
                 }
                 try
@@ -581,9 +578,7 @@ namespace WELDAZO.Controller
             {
                 // The header records the time, the user or "NotLogin", the IP and the URL for web
                 // calls, and the time and startup path otherwise.
-                bool HasContext = true;
-                if (_context == null)
-                    HasContext = false;
+                bool HasContext = _context != null;
                 string ExecutePath = _context != null ? _context.Request.Url.AbsoluteUri : Application.StartupPath;
                 StringBuilder b = new StringBuilder("/*******************************************************************************/\r\n");
                 if (HasContext)
@@ -599,12 +594,11 @@ namespace WELDAZO.Controller
                     if (p.Count > 0)
                     {
                         DbParameter[] ps = p.ToDbParameters();
-                        foreach (DbParameter item in ps)
+                        foreach (DbParameter pp in ps)
                         {
-                            DbParameter pp = item;
                             // An "@" is added when it is missing, so each DECLARE is valid T-SQL.
                             // For example, "id" becomes "@id".
-                            string paramName = Convert.ToString(pp.ParameterName.StartsWith("@") ? pp.ParameterName : ("@" + pp.ParameterName));
+                            string paramName = pp.ParameterName.StartsWith("@") ? pp.ParameterName : ("@" + pp.ParameterName);
                             switch (pp.DbType)
                             {
                                 case DbType.AnsiStringFixedLength:
@@ -616,7 +610,7 @@ namespace WELDAZO.Controller
                                     b.Append(string.Format("DECLARE {0} {1}({2})",
                                         paramName,
                                         "VARCHAR",
-                                        Convert.ToInt32(pp.Value.ToString().Length == 0 ? 1 : pp.Value.ToString().Length)) +
+                                        (pp.Value.ToString().Length == 0 ? 1 : pp.Value.ToString().Length)) +
                                         string.Format(" SET {0} = {1}", paramName, (object.ReferenceEquals(pp.Value, DBNull.Value)) ? "NULL" : ("N'" + pp.Value.ToString().Replace("'", "''") + "'")) +
                                         "\r\n");
                                     break;
@@ -625,7 +619,7 @@ namespace WELDAZO.Controller
                                     b.Append(string.Format("DECLARE {0} {1}({2})",
                                         paramName,
                                         "NVARCHAR",
-                                        Convert.ToInt32(pp.Value.ToString().Length == 0 ? 1 : pp.Value.ToString().Length)) +
+                                        (pp.Value.ToString().Length == 0 ? 1 : pp.Value.ToString().Length)) +
                                         string.Format(" SET {0} = {1}", paramName, (object.ReferenceEquals(pp.Value, DBNull.Value)) ? "NULL" : ("N'" + pp.Value.ToString().Replace("'", "''") + "'")) +
                                         "\r\n");
                                     break;

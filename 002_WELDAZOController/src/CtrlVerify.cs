@@ -62,9 +62,9 @@ namespace WELDAZO.Controller
             int headrule = 0;
             int totalsum = 0;
             int idx = 0;
-            // ToString() throws on null; an empty string gives an empty head and fails the length
+            // ToUpper() throws on null; an empty string gives an empty head and fails the length
             // check.
-            ID_Number = ID_Number.ToString().ToUpper();
+            ID_Number = ID_Number.ToUpper();
 
             String head = Strings.Left(ID_Number, 1);
             bool booleanChecked = false;
@@ -98,7 +98,7 @@ namespace WELDAZO.Controller
                         {
                             if (j == 0)
                             {
-                                totalsum += Convert.ToInt32(ID_Number.ToString().Substring(10, 1));
+                                totalsum += Convert.ToInt32(ID_Number.Substring(10, 1));
                             }
                             else
                             {
@@ -110,7 +110,7 @@ namespace WELDAZO.Controller
                             }
                         }
 
-                        if ((double)(totalsum * 1) % 10 == 0)
+                        if (totalsum % 10 == 0)
                         {
                             booleanChecked = true;
                         }

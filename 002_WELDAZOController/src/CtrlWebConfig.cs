@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Configuration;
@@ -16,16 +15,12 @@ namespace WELDAZO.Controller
         public static string GetAppSetting(string key)
         {
             NameValueCollection nvc = ConfigurationManager.AppSettings;
-            IEnumerator e = nvc.Keys.GetEnumerator();
-            int i = 0;
-            while (e.MoveNext())
+            foreach (string k in nvc.Keys)
             {
-                string k = nvc.Keys[i];
                 // Case-insensitive match, so "DbTimeout" finds a key stored as "dbtimeout"; the
                 // first match in key order wins.
                 if (k.Equals(key, StringComparison.CurrentCultureIgnoreCase))
                     return nvc[k];
-                i++;
             }
             // A missing key gives an empty string, not null, so callers cannot tell it apart from
             // a key set to "".

@@ -5,7 +5,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Data;
 using System.Data.Common;
-using WELDAZO.Controller;
 using System.IO;
 using System.Web.UI.HtmlControls;
 using Microsoft.VisualBasic;
@@ -393,49 +392,49 @@ namespace WELDAZO.Controller
         /// </summary>
         static public void SetVal(ref DropDownList Ctrl, string val,bool IfNon)
         {
-            Control tCtrl = (Control)Ctrl;
+            Control tCtrl = Ctrl;
             ListItemCtrl.SetSelectedValue(ref tCtrl, Convert.ToString(val), IfNon);
         }
 
         static public void SetVal(ref TextBox ctrl, string val)
         {
-            Control tCtrl = (Control)ctrl;
+            Control tCtrl = ctrl;
             _SetVal(ref tCtrl, val);
         }
 
         static public void SetVal(ref Label ctrl, string val)
         {
-            Control tCtrl = (Control)ctrl;
+            Control tCtrl = ctrl;
             _SetVal(ref tCtrl, val);
         }
         static public void SetVal(ref Literal ctrl, string val)
         {
-            Control tCtrl = (Control)ctrl;
+            Control tCtrl = ctrl;
             _SetVal(ref tCtrl, val);
         }
         static public void SetVal(ref LinkButton ctrl, string val)
         {
-            Control tCtrl = (Control)ctrl;
+            Control tCtrl = ctrl;
             _SetVal(ref tCtrl, val);
         }
         static public void SetVal(ref CheckBox ctrl, string val)
         {
-            Control tCtrl = (Control)ctrl;
+            Control tCtrl = ctrl;
             _SetVal(ref tCtrl, val);
         }
         static public void SetVal(ref CheckBox ctrl, bool val)
         {
-            Control tCtrl = (Control)ctrl;
+            Control tCtrl = ctrl;
             _SetVal(ref tCtrl, val);
         }
         static public void SetVal(ref ListBox ctrl, string val)
         {
-            Control tCtrl = (Control)ctrl;
+            Control tCtrl = ctrl;
             _SetVal(ref tCtrl, val);
         }
         static public void SetVal(ref HiddenField ctrl, string val)
         {
-            Control tCtrl = (Control)ctrl;
+            Control tCtrl = ctrl;
             _SetVal(ref tCtrl, val);
         }
         static public void SetVal(ref Control Ctrl, string val)
@@ -449,7 +448,7 @@ namespace WELDAZO.Controller
             // container overloads.
             Page pGe = (Page)CtrlPage.Current.Handler;
 
-            Control Ctrl = (Control)pGe.FindControl(SearchCtrlId);
+            Control Ctrl = pGe.FindControl(SearchCtrlId);
             _SetVal(ref Ctrl, val);
         }
 
@@ -474,57 +473,57 @@ namespace WELDAZO.Controller
         }
         static public string GetVal(ref TextBox WebCtrl)
         {
-            Control Ctrl = (Control)WebCtrl;
+            Control Ctrl = WebCtrl;
             return _GetVal(ref Ctrl);
         }
         static public string GetVal(ref Button WebCtrl)
         {
-            Control Ctrl = (Control)WebCtrl;
+            Control Ctrl = WebCtrl;
             return _GetVal(ref Ctrl);
         }
         static public string GetVal(ref Label WebCtrl)
         {
-            Control Ctrl = (Control)WebCtrl;
+            Control Ctrl = WebCtrl;
             return _GetVal(ref  Ctrl);
         }
         static public string GetVal(ref Literal WebCtrl)
         {
-            Control Ctrl = (Control)WebCtrl;
+            Control Ctrl = WebCtrl;
             return _GetVal(ref Ctrl);
         }
         static public string GetVal(ref LinkButton WebCtrl)
         {
-            Control Ctrl = (Control)WebCtrl;
+            Control Ctrl = WebCtrl;
             return _GetVal(ref Ctrl);
         }
         static public string GetVal(ref CheckBox WebCtrl)
         {
-            Control Ctrl = (Control)WebCtrl;
+            Control Ctrl = WebCtrl;
             return _GetVal(ref Ctrl);
         }
         static public string GetVal(ref HiddenField WebCtrl)
         {
-            Control Ctrl = (Control)WebCtrl;
+            Control Ctrl = WebCtrl;
             return _GetVal(ref Ctrl);
         }
         static public string GetVal(ref ListBox WebCtrl)
         {
-            Control Ctrl = (Control)WebCtrl;
+            Control Ctrl = WebCtrl;
             return _GetVal(ref Ctrl);
         }
         static public string GetVal(ref DropDownList WebCtrl)
         {
-            Control Ctrl = (Control)WebCtrl;
+            Control Ctrl = WebCtrl;
             return _GetVal(ref Ctrl);
         }
         static public string GetVal(ref RadioButtonList WebCtrl)
         {
-            Control Ctrl = (Control)WebCtrl;
+            Control Ctrl = WebCtrl;
             return _GetVal(ref Ctrl);
         }
         static public string GetVal(ref CheckBoxList WebCtrl)
         {
-            Control Ctrl = (Control)WebCtrl;
+            Control Ctrl = WebCtrl;
             return _GetVal(ref Ctrl);
         }
 
@@ -542,7 +541,7 @@ namespace WELDAZO.Controller
         {
             Page pGe = (Page)CtrlPage.Current.Handler;
 
-            Control Ctrl = (Control)pGe.FindControl(SearchCtrlId);
+            Control Ctrl = pGe.FindControl(SearchCtrlId);
             return _GetVal(ref Ctrl);
         }
 
@@ -592,9 +591,7 @@ namespace WELDAZO.Controller
 
                 foreach (object c in ((Panel)ctrl).Controls)
                 {
-                    Control o = (Control)c;
-
-                    Control ctrl1 = o;
+                    Control ctrl1 = (Control)c;
                     _Initial(ref ctrl1);
                 }
             }
@@ -604,9 +601,7 @@ namespace WELDAZO.Controller
 
                 foreach (object c in ((PlaceHolder)ctrl).Controls)
                 {
-                    Control o = (Control)c;
-
-                    Control ctrl1 = o;
+                    Control ctrl1 = (Control)c;
                     _Initial(ref ctrl1);
                 }
             }
@@ -616,9 +611,7 @@ namespace WELDAZO.Controller
 
                 foreach (object c in ((HtmlForm)ctrl).Controls)
                 {
-                    Control o = (Control)c;
-
-                    Control ctrl1 = o;
+                    Control ctrl1 = (Control)c;
                     _Initial(ref ctrl1);
                 }
             }
@@ -697,13 +690,13 @@ namespace WELDAZO.Controller
             /// </summary>
             internal static void _SetDataToDataTable(ref FormView formview, ref DataTable dt, ComparisonTable CompareTable)
             {
-                ComparisonTable ct = (ComparisonTable)CompareTable;
+                ComparisonTable ct = CompareTable;
                 DataRow dr;
                 dr = dt.NewRow();
 
                 foreach (ComparisonTableObject o in ct.ToArray())
                 {
-                    Control _Ctrl = (Control)formview;
+                    Control _Ctrl = formview;
                     try
                     {
                         // A failure for one column, such as a missing column, is swallowed, and
@@ -723,7 +716,7 @@ namespace WELDAZO.Controller
             #region {SetDataSourceAndBind}
             static public void SetDataSourceAndBind(ref FormView formview, object DataSource)
             {
-                Control tCtrl = (Control)formview;
+                Control tCtrl = formview;
                 _SetDataSourceAndBind(ref tCtrl, DataSource);
             }
             #endregion
@@ -750,7 +743,7 @@ namespace WELDAZO.Controller
             /// </summary>
             internal static void _SetDataToDataTable(ref DataGrid Grid, ref DataTable dt, ComparisonTable CompareTable,string RemoveControlId)
             {
-                ComparisonTable ct = (ComparisonTable)CompareTable;
+                ComparisonTable ct = CompareTable;
                 bool rm;
                 object findControl;
                 CheckBox removeCheckBox;
@@ -780,7 +773,7 @@ namespace WELDAZO.Controller
 
                         foreach (ComparisonTableObject o in ct.ToArray())
                         {
-                            Control _Ctrl = (Control)item;
+                            Control _Ctrl = item;
                             try
                             {
                                 // Each mapped control is looked up inside the current item by its
@@ -804,7 +797,7 @@ namespace WELDAZO.Controller
             /// </summary>
             internal static void _SetDataToDataTable(ref GridView Grid, ref DataTable dt, ComparisonTable CompareTable, string RemoveControlId)
             {
-                ComparisonTable ct = (ComparisonTable)CompareTable;
+                ComparisonTable ct = CompareTable;
                 bool rm;
                 object findControl;
                 CheckBox removeCheckBox;
@@ -830,7 +823,7 @@ namespace WELDAZO.Controller
 
                         foreach (ComparisonTableObject o in ct.ToArray())
                         {
-                            Control _Ctrl = (Control)item;
+                            Control _Ctrl = item;
                             try
                             {
                                 dr[o.ColumnName] = CtrlWebControl.GetVal(ref _Ctrl, o.ControlID);
@@ -845,12 +838,12 @@ namespace WELDAZO.Controller
 
             static public void SetDataSourceAndBind(ref DataGrid Grid, object DataSource)
             {
-                Control tCtrl = (Control)Grid;
+                Control tCtrl = Grid;
                 _SetDataSourceAndBind(ref tCtrl, DataSource);
             }
             static public void SetDataSourceAndBind(ref GridView Grid, object DataSource)
             {
-                Control tCtrl = (Control)Grid;
+                Control tCtrl = Grid;
                 _SetDataSourceAndBind(ref tCtrl, DataSource);
             }
 
@@ -897,7 +890,7 @@ namespace WELDAZO.Controller
             /// </summary>
             private static void SetDataToDataTable(ref Repeater rpt ,ref DataTable dt, ComparisonTable CompareTable, string RemoveControlId)
             {
-                ComparisonTable ct = (ComparisonTable)CompareTable;
+                ComparisonTable ct = CompareTable;
                 bool rm;
                 object findControl;
                 CheckBox removeCheckBox;
@@ -923,7 +916,7 @@ namespace WELDAZO.Controller
 
                         foreach (ComparisonTableObject o in ct.ToArray())
                         {
-                            Control _Ctrl = (Control)item;
+                            Control _Ctrl = item;
                             try
                             {
                                 dr[o.ColumnName] = CtrlWebControl.GetVal(ref _Ctrl, o.ControlID);
@@ -938,7 +931,7 @@ namespace WELDAZO.Controller
             }
             static public void SetDataSourceAndBind(ref Repeater rpt, object DataSource)
             {
-                Control ctrl = (Control)rpt;
+                Control ctrl = rpt;
                 _SetDataSourceAndBind(ref ctrl, DataSource);
             }
 

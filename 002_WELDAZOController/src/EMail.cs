@@ -161,8 +161,7 @@ namespace WELDAZO.Controller
                 oMessage.Body = this.Body;
                 foreach (MailAddress m in this.To)
                 {
-                    MailAddress toObj = m;
-                    oMessage.To.Add(toObj);
+                    oMessage.To.Add(m);
                 }
 
 

@@ -31,11 +31,9 @@ namespace WELDAZO.Controller
         public override string ToString()
         {
             StringOf s = new StringOf(",");
-            Object tmp;
             foreach (KeyValuePair<string, Object> pair in e)
             {
-                tmp = pair.Value;
-                s.Add(String.Format("\"{0}\":{1}", pair.Key, GetVal(ref tmp)));
+                s.Add(String.Format("\"{0}\":{1}", pair.Key, GetVal(pair.Value)));
             }
             return "{" + s.ToStringOf() + "}";
         }
@@ -45,7 +43,7 @@ namespace WELDAZO.Controller
         /// Listed numeric types are written bare. Every other type, including decimal and bool, is
         /// written as a quoted string. A null value throws at GetType.
         /// </summary>
-        private string GetVal(ref Object val)
+        private string GetVal(Object val)
         {
             byte TmpDataType = 0;
 

@@ -235,12 +235,12 @@ namespace WELDAZO.Controller
             HttpCookie serchCookie = HttpContext.Current.Request.Cookies[CookieName];
             if (serchCookie != null)
             {
-                object subValue = HttpContext.Current.Request.Cookies[CookieName][CurrentUrlFullPathCookieName];
+                string subValue = serchCookie[CurrentUrlFullPathCookieName];
                 if (subValue != null)
                 {
                     // A cookie value that is not valid Base64 makes FromBase64String throw; it is
                     // not caught here.
-                    string rawContent = System.Text.Encoding.Unicode.GetString(Convert.FromBase64String(HttpUtility.UrlDecode(subValue.ToString())));
+                    string rawContent = System.Text.Encoding.Unicode.GetString(Convert.FromBase64String(HttpUtility.UrlDecode(subValue)));
                     string[] columns = CtrlString.Split(rawContent, "&");
                     foreach (string col in columns)
                     {
@@ -322,8 +322,7 @@ namespace WELDAZO.Controller
 
         public static void DataBind(UserControl usercontrol)
         {
-            Control container = usercontrol;
-            _DataBind(container);
+            _DataBind(usercontrol);
         }
 
         public static void Clear()

@@ -314,13 +314,11 @@ namespace WELDAZO.Controller
             // with '&'.
             string val = string.Empty;
             List<string> param = new List<string>();
-            KeyValuePair<string, string> kv;
-            
+
             if (ePlain.Count > 0)
             {
-                foreach (KeyValuePair<string, string> item in ePlain)
+                foreach (KeyValuePair<string, string> kv in ePlain)
                 {
-                    kv = item;
                     // Values are URL-encoded, so an '&', '=' or space in one stays in that value.
                     param.Add(string.Format("{0}={1}", kv.Key, HttpUtility.UrlEncode(kv.Value)));
                 }
@@ -330,9 +328,8 @@ namespace WELDAZO.Controller
 
             if (eEncrypt.Count > 0)
             {
-                foreach (KeyValuePair<string, string> item in eEncrypt)
+                foreach (KeyValuePair<string, string> kv in eEncrypt)
                 {
-                    kv = item;
                     param.Add(string.Format("{0}={1}", kv.Key, HttpUtility.UrlEncode(kv.Value)));
                 }
                 // All encrypted pairs are joined as one query string and encrypted as a whole;

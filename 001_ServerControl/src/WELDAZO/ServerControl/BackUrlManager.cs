@@ -29,14 +29,11 @@ namespace WELDAZO.ServerControl
             get
             {
                 StringOf sof = new StringOf("+");
-                string segment, s;
 
-                foreach (var seg in HttpContext.Current.Request.Url.Segments)
+                foreach (string segment in HttpContext.Current.Request.Url.Segments)
                 {
-                    segment = seg;
                     if (segment == "/") continue;
-                    s = HttpUtility.UrlEncode(segment);
-                    sof.Add(s);
+                    sof.Add(HttpUtility.UrlEncode(segment));
                 }
                 sof.Add(HttpUtility.UrlEncode(ID));
 
@@ -52,11 +49,11 @@ namespace WELDAZO.ServerControl
 
                 if (cookie != null)
                 {
-                    object url = HttpContext.Current.Request.Cookies[CookieName][CurrentBackUrlCookieName];
+                    string url = cookie[CurrentBackUrlCookieName];
                     if (url != null)
                     {
                         // Returns an empty string when the cookie or the subkey is missing.
-                        return HttpContext.Current.Server.UrlDecode(url.ToString());
+                        return HttpContext.Current.Server.UrlDecode(url);
                     }
                 }
                 return string.Empty; 

@@ -18,14 +18,12 @@ namespace WELDAZO.ServerControl
             get
             {
                 string _sKey = string.Empty;
-                string _name;
                 // The key is built from the URL path plus UniqueID, so a message is tied to one
                 // page path and one control. The query string is not included in the key.
                 string[] _access = this.Page.Request.Url.Segments;
                 for (int i = 0; i < _access.Length; i++)
                 {
-                    _name = _access[i];
-                    _sKey += _name;
+                    _sKey += _access[i];
                 }
                 _sKey = _sKey + "_MessagePanel_" + this.UniqueID;
                 return _sKey;
@@ -34,7 +32,6 @@ namespace WELDAZO.ServerControl
 
         public void Show(string Message, MessagePanelIcon icon)
         {
-            string _sKey = SessionKey;
             MessagePanelObject _sObj = new MessagePanelObject(Message, icon);
 
             // The message is kept in Session rather than ViewState, so it survives a redirect and
