@@ -136,9 +136,9 @@ namespace WELDAZO.Controller
         public static DataTable GenerateNewDataTable(ColumnNameList ColumnNames)
         {
             DataTable dt = new DataTable();
-            KeyValuePair<string, System.Type>[] nvcList = ColumnNames.GetColumnNameList();
+            KeyValuePair<string, System.Type>[] columnTypes = ColumnNames.GetColumnNameList();
             List<DataColumn> columnList = new List<DataColumn>();
-            foreach (KeyValuePair<string, System.Type> k in nvcList)
+            foreach (KeyValuePair<string, System.Type> k in columnTypes)
             {
                 DataColumn dc = new DataColumn(k.Key, k.Value);
 

@@ -11,7 +11,7 @@ namespace WELDAZO.Controller
         /// Default output pattern shared by GetString(DateTime) and the Default case below;
         /// changing it changes every caller that uses the default format.
         /// </summary>
-        private static readonly string _defautDateTimeFormat = "yyyy/MM/dd HH:mm:ss";
+        private static readonly string _defaultDateTimeFormat = "yyyy/MM/dd HH:mm:ss";
 
         /// <summary>
         /// 取得日期時間字串
@@ -26,7 +26,7 @@ namespace WELDAZO.Controller
             switch (_format)
             {
                 case DateTimeFormat.Default:
-                    d = dtime.ToString(_defautDateTimeFormat);
+                    d = dtime.ToString(_defaultDateTimeFormat);
                     break;
                 case DateTimeFormat.LongTime:
                     d = dtime.ToString("HH:mm:ss");

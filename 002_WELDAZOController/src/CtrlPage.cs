@@ -164,7 +164,7 @@ namespace WELDAZO.Controller
         {
             get
             {
-                SortedList<string, string> outpueParam = new SortedList<string, string>();
+                SortedList<string, string> outputParam = new SortedList<string, string>();
 
                 if (Current.Request[MenuIDName] != null)
                 {
@@ -172,7 +172,7 @@ namespace WELDAZO.Controller
 
                     if (MenuID.Length > 0)
                     {
-                        DataRow Maindr = null;
+                        DataRow menuRow = null;
 
                         if (CtrlWebConfig.GetAppSetting("EnableCache") == "1")
                         {
@@ -202,7 +202,7 @@ namespace WELDAZO.Controller
 
                                 if (ret.Length > 0)
                                 {
-                                    Maindr = ret[0];
+                                    menuRow = ret[0];
                                 }
                             }
                         }
@@ -216,29 +216,29 @@ namespace WELDAZO.Controller
 
                             if (dt.Rows.Count > 0)
                             {
-                                Maindr = dt.Rows[0];
+                                menuRow = dt.Rows[0];
                             }
                         }
 
-                        if (Maindr != null)
+                        if (menuRow != null)
                         {
-                            if (Maindr["mnuMode"] != System.DBNull.Value)
+                            if (menuRow["mnuMode"] != System.DBNull.Value)
                             {
-                                MenuID = Maindr["mnuMode"].ToString();
+                                string modeParams = menuRow["mnuMode"].ToString();
 
-                                if (MenuID.Length > 0)
+                                if (modeParams.Length > 0)
                                 {
-                                    string[] MenuArray1 = MenuID.Split('&');
+                                    string[] pairs = modeParams.Split('&');
 
-                                    if (MenuArray1.Length > 0)
+                                    if (pairs.Length > 0)
                                     {
-                                        foreach (string each in MenuArray1)
+                                        foreach (string each in pairs)
                                         {
-                                            string[] MenuArray2 = each.Split('=');
+                                            string[] keyValue = each.Split('=');
 
-                                            if (MenuArray2.Length == 2)
+                                            if (keyValue.Length == 2)
                                             {
-                                                outpueParam.Add(MenuArray2[0], MenuArray2[1]);
+                                                outputParam.Add(keyValue[0], keyValue[1]);
                                             }
                                         }
                                     }
@@ -248,7 +248,7 @@ namespace WELDAZO.Controller
                     }
                 }
 
-                return outpueParam;
+                return outputParam;
             }
         }
         public static string GetEncodedUrl(string txt)

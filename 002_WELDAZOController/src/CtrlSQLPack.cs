@@ -54,7 +54,7 @@ namespace WELDAZO.Controller
             SQLPack _package = new SQLPack();
             StringOf _fieldsStr = new StringOf(", ");
             StringOf _valuesStr = new StringOf(", ");
-            string _AutoIncrementIDCname = string.Empty;
+            string _AutoIncrementColumnName = string.Empty;
 
             // Only the first auto-increment key column is taken, and only that one is left out of
             // the insert.
@@ -62,7 +62,7 @@ namespace WELDAZO.Controller
             {
                 if (Key.AutoIncrement)
                 {
-                    _AutoIncrementIDCname = Key.ColumnName;
+                    _AutoIncrementColumnName = Key.ColumnName;
                     break;
                 }
             }
@@ -70,7 +70,7 @@ namespace WELDAZO.Controller
             // stay aligned.
             foreach (DataColumn f in row.Table.Columns)
             {
-                if (f.ColumnName == _AutoIncrementIDCname)
+                if (f.ColumnName == _AutoIncrementColumnName)
                     continue;
                 // Columns ending in "__#Ori#" hold original key values added by CtrlDataRow and
                 // are not real table columns.
@@ -80,7 +80,7 @@ namespace WELDAZO.Controller
             }
             foreach (DataColumn f in row.Table.Columns)
             {
-                if (f.ColumnName == _AutoIncrementIDCname)
+                if (f.ColumnName == _AutoIncrementColumnName)
                     continue;
                 if (f.ColumnName.EndsWith("__#Ori#"))//排除不必要欄位
                     continue;
@@ -103,7 +103,7 @@ namespace WELDAZO.Controller
             }
 
             string _getID = string.Empty;
-            if (_AutoIncrementIDCname.Length > 0)
+            if (_AutoIncrementColumnName.Length > 0)
             {
                 // When an identity column exists the batch also returns the new identity value.
                 _getID = "SELECT @@IDENTITY";

@@ -304,7 +304,7 @@ namespace WELDAZO.Controller
             /// </remarks>
             void Thread_WriteSysLog(object log)
             {
-                string m_log = (string)log;
+                string entry = (string)log;
                 if (!CtrlSysLog.EnableSysLog)
                 {
                     return;
@@ -375,7 +375,7 @@ namespace WELDAZO.Controller
                     lock (CtrlSysLog._WriteLock)
                     using (StreamWriter w = new StreamWriter(LogFileName, true, Encoding.UTF8))
                     {
-                        w.Write(m_log);
+                        w.Write(entry);
                     }
                     // The sleep happens after the file is closed, so it only delays the end of
                     // this thread.
@@ -418,7 +418,7 @@ namespace WELDAZO.Controller
             /// </remarks>
             void Thread_WriteSqlLog(object log)
             {
-                string m_log = (string)log;
+                string entry = (string)log;
                 if (!CtrlSysLog.EnableSqlLog)
                 {
                     return;
@@ -479,7 +479,7 @@ namespace WELDAZO.Controller
                     lock (CtrlSysLog._WriteLock)
                     using (StreamWriter w = new StreamWriter(LogFileName, true, Encoding.UTF8))
                     {
-                        w.Write(m_log);
+                        w.Write(entry);
                     }
                     Thread.Sleep(200);
                 }
@@ -497,7 +497,7 @@ namespace WELDAZO.Controller
             /// </remarks>
             void Thread_WriteErrorSqlLog(object log)
             {
-                string m_log = (string)log;
+                string entry = (string)log;
                 if (!CtrlSysLog.EnableSqlLog)
                 {
                     return;
@@ -558,7 +558,7 @@ namespace WELDAZO.Controller
                     lock (CtrlSysLog._WriteLock)
                     using (StreamWriter w = new StreamWriter(logFileName, true, Encoding.UTF8))
                     {
-                        w.Write(m_log);
+                        w.Write(entry);
                     }
                 }
                 catch (Exception ex)

@@ -72,7 +72,7 @@ namespace WELDAZO.Controller
             // The nine characters after the letter must be digits, so that each converts.
             if (ID_Number.Length == 10 && Regex.IsMatch(ID_Number, "^.[0-9]{9}$"))
             {
-                if (IsNatural_English(head))
+                if (IsEnglishLetters(head))
                 {
                     if (ID_Number.Substring(1, 1) == "1" || ID_Number.Substring(1, 1) == "2")
                     {
@@ -120,7 +120,7 @@ namespace WELDAZO.Controller
             return booleanChecked;
         }
 
-        private static bool IsNatural_English(String str)
+        private static bool IsEnglishLetters(String str)
         {
             Regex reg = new Regex("^[A-Za-z]+$");
             return reg.IsMatch(str);

@@ -446,9 +446,9 @@ namespace WELDAZO.Controller
             // Finds the control on the page that handles the current request. FindControl searches
             // only the page's naming container, so IDs inside nested naming containers need the
             // container overloads.
-            Page pGe = (Page)CtrlPage.Current.Handler;
+            Page page = (Page)CtrlPage.Current.Handler;
 
-            Control Ctrl = pGe.FindControl(SearchCtrlId);
+            Control Ctrl = page.FindControl(SearchCtrlId);
             _SetVal(ref Ctrl, val);
         }
 
@@ -539,9 +539,9 @@ namespace WELDAZO.Controller
         }
         static public string GetVal(string SearchCtrlId)
         {
-            Page pGe = (Page)CtrlPage.Current.Handler;
+            Page page = (Page)CtrlPage.Current.Handler;
 
-            Control Ctrl = pGe.FindControl(SearchCtrlId);
+            Control Ctrl = page.FindControl(SearchCtrlId);
             return _GetVal(ref Ctrl);
         }
 

@@ -14,7 +14,7 @@ namespace WELDAZO.Controller
     /// </summary>
     public class DBParam
     {
-        private List<object> params_List;
+        private List<object> _ParamList;
         private DBKind _CurrentDBKind;
         /// <summary>
         /// A null value is stored as DBNull.Value so the provider sends SQL NULL; a kind other than
@@ -35,9 +35,9 @@ namespace WELDAZO.Controller
                     break;
             }
 
-            if (null != params_List && null != objParam)
+            if (null != _ParamList && null != objParam)
             {
-                params_List.Add(objParam);
+                _ParamList.Add(objParam);
             }
         }
 
@@ -64,9 +64,9 @@ namespace WELDAZO.Controller
                     break;
             }
 
-            if (null != params_List && null != objParam)
+            if (null != _ParamList && null != objParam)
             {
-                params_List.Add(objParam);
+                _ParamList.Add(objParam);
             }
         }
 
@@ -86,9 +86,9 @@ namespace WELDAZO.Controller
                     break;
             }
 
-            if (null != params_List && null != objParam)
+            if (null != _ParamList && null != objParam)
             {
-                params_List.Add(objParam);
+                _ParamList.Add(objParam);
             }
         }
 
@@ -98,22 +98,22 @@ namespace WELDAZO.Controller
         /// </summary>
         private void _Remove(string ParamName)
         {
-            for (int Idx = 0; Idx < params_List.Count; Idx++)
+            for (int Idx = 0; Idx < _ParamList.Count; Idx++)
             {
                 switch (_CurrentDBKind)
                 {
                     case DBKind.SqlServer:
-                        if (((SqlParameter)params_List[Idx]).ParameterName == ParamName)
+                        if (((SqlParameter)_ParamList[Idx]).ParameterName == ParamName)
                         {
-                            params_List.Remove(params_List[Idx]);
+                            _ParamList.Remove(_ParamList[Idx]);
                             return;
                         }
                         break;
 
                     case DBKind.OleDb:
-                        if (((OleDbParameter)params_List[Idx]).ParameterName == ParamName)
+                        if (((OleDbParameter)_ParamList[Idx]).ParameterName == ParamName)
                         {
-                            params_List.Remove(params_List[Idx]);
+                            _ParamList.Remove(_ParamList[Idx]);
                             return;
                         }
                         break;
@@ -140,7 +140,7 @@ namespace WELDAZO.Controller
         {
             get
             {
-                return this.params_List.Count;
+                return this._ParamList.Count;
             }
         }
         #endregion Properties
@@ -167,7 +167,7 @@ namespace WELDAZO.Controller
 
         private void CreateList()
         {
-            params_List = new List<object>();
+            _ParamList = new List<object>();
         }
 
         public void Add(string ParamName, object ParamValue)
@@ -252,7 +252,7 @@ namespace WELDAZO.Controller
         }
         public void Clear()
         {
-            params_List.Clear();
+            _ParamList.Clear();
         }
         /// <summary>
         /// Casting each entry to DbParameter works for both SqlParameter and OleDbParameter. An
@@ -262,10 +262,10 @@ namespace WELDAZO.Controller
         {
             DbParameter[] dbParamList;
 
-            dbParamList = new DbParameter[params_List.Count];
-            for (int Idx = 0; Idx <= params_List.Count - 1; Idx++)
+            dbParamList = new DbParameter[_ParamList.Count];
+            for (int Idx = 0; Idx <= _ParamList.Count - 1; Idx++)
             {
-                dbParamList[Idx] = (DbParameter)params_List[Idx];
+                dbParamList[Idx] = (DbParameter)_ParamList[Idx];
             }
 
             return dbParamList;
@@ -275,10 +275,10 @@ namespace WELDAZO.Controller
         /// </summary>
         public SqlParameter[] ToSqlParameters()
         {
-            SqlParameter[] sqlParamList = new SqlParameter[params_List.Count];
+            SqlParameter[] sqlParamList = new SqlParameter[_ParamList.Count];
             for (int idx = 0; idx <= sqlParamList.Length - 1; idx++)
             {
-                sqlParamList[idx] = (SqlParameter)params_List[idx];
+                sqlParamList[idx] = (SqlParameter)_ParamList[idx];
             }
             return sqlParamList;
         }

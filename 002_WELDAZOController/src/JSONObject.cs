@@ -9,11 +9,11 @@ namespace WELDAZO.Controller
     /// </summary>
     public class JSONObject
     {
-        private Dictionary<string, Object> e = null;
+        private Dictionary<string, Object> _pairs = null;
 
         public JSONObject()
         {
-            this.e = new Dictionary<string, Object>();
+            this._pairs = new Dictionary<string, Object>();
         }
         /// <summary>
         /// add your data row.
@@ -22,7 +22,7 @@ namespace WELDAZO.Controller
         /// <param name="value">object:data</param>
         public void Add(string key, object value)
         {
-            e.Add(key, value);
+            _pairs.Add(key, value);
         }
         #region ToString
         /// <summary>
@@ -31,7 +31,7 @@ namespace WELDAZO.Controller
         public override string ToString()
         {
             StringOf s = new StringOf(",");
-            foreach (KeyValuePair<string, Object> pair in e)
+            foreach (KeyValuePair<string, Object> pair in _pairs)
             {
                 s.Add(String.Format("\"{0}\":{1}", pair.Key, GetVal(pair.Value)));
             }

@@ -11,15 +11,15 @@ namespace WELDAZO.Controller
         private StringBuilder sb = new StringBuilder(); //預存區
 
         #region _Descript
-        private string _desccription = string.Empty;
+        private string _description = string.Empty;
 
         /// <summary>
         /// [叙述]腳本描述
         /// </summary>
         public string Description
         {
-            get { return _desccription; }
-            set { _desccription = value; }
+            get { return _description; }
+            set { _description = value; }
         }
         #endregion
         #region _callname
@@ -73,9 +73,9 @@ namespace WELDAZO.Controller
 
                     // The header comments come first. When Description is set, a matching END
                     // comment closes the script after the body.
-                    if (!string.IsNullOrEmpty(_desccription))
+                    if (!string.IsNullOrEmpty(_description))
                     {
-                        ReturnString = "--Descript:" + _desccription + " (BEGIN)\r\n";
+                        ReturnString = "--Descript:" + _description + " (BEGIN)\r\n";
                     }
                     if (!string.IsNullOrEmpty(_callname))
                     {
@@ -92,11 +92,11 @@ namespace WELDAZO.Controller
 
                     ReturnString += sb.ToString();
 
-                    if (!string.IsNullOrEmpty(_desccription))
+                    if (!string.IsNullOrEmpty(_description))
                     {
                         // No newline follows the END comment; AppendSQLScript adds one after
                         // the whole text, so SQL appended later is not inside the comment.
-                        ReturnString = ReturnString + "--Descript:" + _desccription + " (END)";
+                        ReturnString = ReturnString + "--Descript:" + _description + " (END)";
                     }
 
                     return ReturnString;
@@ -143,7 +143,7 @@ namespace WELDAZO.Controller
         /// <param name="Description">[叙述]腳本描述</param>
         public SQLScript(string Description)
         {
-            _desccription = Description;
+            _description = Description;
         }
         /// <summary>
         /// 腳本主體
@@ -154,7 +154,7 @@ namespace WELDAZO.Controller
         /// <param name="Edition">[版本]版本號碼</param>
         public SQLScript(string Descript, string CallerName, string AuthorName, string Edition)
         {
-            _desccription = Descript;
+            _description = Descript;
             _callname = CallerName;
             _authorname = AuthorName;
             _edition = Edition;

@@ -193,19 +193,19 @@ namespace WELDAZO.Controller
             string contents = HttpUtility.UrlEncode(Convert.ToBase64String(System.Text.Encoding.Unicode.GetBytes(string.Join("&", buildlist.ToArray()))));
 
             //送回客戶端的Cookie做設定
-            HttpCookie serchCookie = HttpContext.Current.Request.Cookies[CookieName];
+            HttpCookie searchCookie = HttpContext.Current.Request.Cookies[CookieName];
             // Reusing the incoming cookie keeps other pages' sub-keys; a new cookie holds only
             // this page's sub-key.
-            if (serchCookie != null)
+            if (searchCookie != null)
             {
-                serchCookie[CurrentUrlFullPathCookieName] = contents;
-                HttpContext.Current.Response.SetCookie(serchCookie);
+                searchCookie[CurrentUrlFullPathCookieName] = contents;
+                HttpContext.Current.Response.SetCookie(searchCookie);
             }
             else
             {
-                serchCookie = new HttpCookie(CookieName);
-                serchCookie.Values[CurrentUrlFullPathCookieName] = contents;
-                HttpContext.Current.Response.Cookies.Add(serchCookie);
+                searchCookie = new HttpCookie(CookieName);
+                searchCookie.Values[CurrentUrlFullPathCookieName] = contents;
+                HttpContext.Current.Response.Cookies.Add(searchCookie);
             }
         }
 
@@ -232,10 +232,10 @@ namespace WELDAZO.Controller
 
             Dictionary<string, SearchPack> contents = new Dictionary<string, SearchPack>();
 
-            HttpCookie serchCookie = HttpContext.Current.Request.Cookies[CookieName];
-            if (serchCookie != null)
+            HttpCookie searchCookie = HttpContext.Current.Request.Cookies[CookieName];
+            if (searchCookie != null)
             {
-                string subValue = serchCookie[CurrentUrlFullPathCookieName];
+                string subValue = searchCookie[CurrentUrlFullPathCookieName];
                 if (subValue != null)
                 {
                     // A cookie value that is not valid Base64 makes FromBase64String throw; it is
@@ -327,13 +327,13 @@ namespace WELDAZO.Controller
 
         public static void Clear()
         {
-            HttpCookie serchCookie = HttpContext.Current.Request.Cookies[CookieName];
-            if (serchCookie != null)
+            HttpCookie searchCookie = HttpContext.Current.Request.Cookies[CookieName];
+            if (searchCookie != null)
             {
                 // Only this page's sub-key is blanked; the cookie and other pages' entries stay.
                 // An empty sub-key parses back to no entries.
-                serchCookie[CurrentUrlFullPathCookieName] = string.Empty;
-                HttpContext.Current.Response.SetCookie(serchCookie);
+                searchCookie[CurrentUrlFullPathCookieName] = string.Empty;
+                HttpContext.Current.Response.SetCookie(searchCookie);
             }
         }
 

@@ -14,7 +14,7 @@ namespace WELDAZO.Controller
     /// </summary>
     public class StringOf
     {
-        string s = string.Empty;
+        string _separator = string.Empty;
         bool allowRepeat = true;
         List<string> _list = new List<string>();
 
@@ -35,7 +35,7 @@ namespace WELDAZO.Controller
         /// <param name="symbol"></param>
         public StringOf(string symbol)
         {
-            s = symbol;
+            _separator = symbol;
             
         }
 
@@ -46,7 +46,7 @@ namespace WELDAZO.Controller
         /// <param name="IsAllowRepeat"></param>
         public StringOf(string symbol, bool IsAllowRepeat)
         {
-            s = symbol;
+            _separator = symbol;
             allowRepeat = IsAllowRepeat;
         }
 
@@ -58,8 +58,8 @@ namespace WELDAZO.Controller
         {
             // A value containing the separator would split into extra parts when the joined string
             // is taken apart, so it throws instead. A null value throws here too.
-            if (value.IndexOf(s) > -1)
-                throw new Exception(string.Format("加入的字串不可包含 '{0}' 字元。", s));
+            if (value.IndexOf(_separator) > -1)
+                throw new Exception(string.Format("加入的字串不可包含 '{0}' 字元。", _separator));
             // With repeats disallowed a duplicate is silently ignored; with repeats allowed it is
             // appended again.
             if (_list.Contains(value)) //檢查重複
@@ -120,7 +120,7 @@ namespace WELDAZO.Controller
         public string ToStringOf()
         {
             // An empty list yields an empty string.
-            return string.Join(s, _list.ToArray());
+            return string.Join(_separator, _list.ToArray());
         }
 
         /// <summary>

@@ -219,44 +219,44 @@ namespace WELDAZO.ServerControl
             int diffCount = 2;
             int pagerCount = 5;
             int totalPageCount = GetTotalPageCount();
-            int getPageStart = 0;
-            int getPageEnd = 0;
+            int pageStart = 0;
+            int pageEnd = 0;
 
             // The window shows up to pagerCount pages centred on the current one, diffCount on
             // each side. Near the start it is pinned to page 1, so pages 1 to 5 are shown when at
             // least 5 exist.
             if ((CurrentPageIndex - diffCount) <= 1) //如果CurrentPageIndex在第 1~3 頁
             {
-                getPageStart = 1;
+                pageStart = 1;
 
                 if (totalPageCount > pagerCount)
-                    getPageEnd = pagerCount;
+                    pageEnd = pagerCount;
                 else
-                    getPageEnd = totalPageCount;
+                    pageEnd = totalPageCount;
             }
             else if ((CurrentPageIndex - diffCount) > 1) //如果CurrentPageIndex在第 3 頁之後
             {
-                getPageStart = CurrentPageIndex - diffCount;
+                pageStart = CurrentPageIndex - diffCount;
                 if ((CurrentPageIndex + diffCount) <= totalPageCount)
-                    getPageEnd = CurrentPageIndex + diffCount;
+                    pageEnd = CurrentPageIndex + diffCount;
                 else
                 {
-                    getPageEnd = totalPageCount;
+                    pageEnd = totalPageCount;
                     // Near the end the window is shifted left by the overshoot. Example: 10 pages,
                     // current 9 gives start 7, end 10, then start becomes 7 + (10 - 11) = 6, so
                     // the window is still 5 wide.
-                    getPageStart += totalPageCount - (CurrentPageIndex + diffCount);
+                    pageStart += totalPageCount - (CurrentPageIndex + diffCount);
 
                     // The shift can reach 0 or below when there are only a few pages, so the start
                     // is raised back to page 1.
-                    if (getPageStart < 1)
-                        getPageStart = 1;
+                    if (pageStart < 1)
+                        pageStart = 1;
                 }
             }
 
             // Records which page numbers are in the window so the first and last page shortcuts
             // are added only when those pages are outside it.
-            SortedList<int, HtmlTableCell> relpgs = new SortedList<int,HtmlTableCell>();
+            SortedList<int, HtmlTableCell> cells = new SortedList<int,HtmlTableCell>();
             
             HtmlTable tbl = new HtmlTable();
             HtmlTableRow tblRow = new HtmlTableRow();
@@ -267,7 +267,7 @@ namespace WELDAZO.ServerControl
             Controller.WebParam p = null;
 
             tbl.Attributes.Add("class", CssClass);
-            for (int pageIndex = getPageStart; pageIndex <= getPageEnd; pageIndex++)
+            for (int pageIndex = pageStart; pageIndex <= pageEnd; pageIndex++)
             {
                 tblCell = new HtmlTableCell();
                 if (pageIndex == CurrentPageIndex)
@@ -287,7 +287,7 @@ namespace WELDAZO.ServerControl
                 }
 
                 tblRow.Cells.Add(tblCell);
-                relpgs.Add(pageIndex, tblCell);
+                cells.Add(pageIndex, tblCell);
             }
 
             if (CurrentPageIndex != 1) //如果現在不是在第一頁
@@ -310,7 +310,7 @@ namespace WELDAZO.ServerControl
 
             // The "..." cell is inserted at index 0 before the "1" cell, and both go in front of
             // any previous arrow. The final order is therefore 1, ..., «, window.
-            if (!relpgs.ContainsKey(1))
+            if (!cells.ContainsKey(1))
             {
                 tblCell = new HtmlTableCell();
                 tblCell.Attributes.Add("class", "dot");
@@ -348,7 +348,7 @@ namespace WELDAZO.ServerControl
             }
 
             // Appended after the next arrow, so the tail reads window, », ..., last.
-            if (!relpgs.ContainsKey(totalPageCount))
+            if (!cells.ContainsKey(totalPageCount))
             {
                 tblCell = new HtmlTableCell();
                 tblCell.Attributes.Add("class", "dot");

@@ -20,10 +20,10 @@ namespace WELDAZO.ServerControl
                 string _sKey = string.Empty;
                 // The key is built from the URL path plus UniqueID, so a message is tied to one
                 // page path and one control. The query string is not included in the key.
-                string[] _access = this.Page.Request.Url.Segments;
-                for (int i = 0; i < _access.Length; i++)
+                string[] _segments = this.Page.Request.Url.Segments;
+                for (int i = 0; i < _segments.Length; i++)
                 {
-                    _sKey += _access[i];
+                    _sKey += _segments[i];
                 }
                 _sKey = _sKey + "_MessagePanel_" + this.UniqueID;
                 return _sKey;
