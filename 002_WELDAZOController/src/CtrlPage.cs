@@ -141,21 +141,21 @@ namespace WELDAZO.Controller
             {
                 switch (GetX.Val["mode"])
                 {
-                    case "add": return ExecuteMode.Add;
-                    case "edit": return ExecuteMode.Edit;
-                    case "delete": return ExecuteMode.Delete;
-                    case "view": return ExecuteMode.View;
-                    case "search": return ExecuteMode.Search;
-                    case "list": return ExecuteMode.List;
-                    case "history": return ExecuteMode.History;
-                    case "define1": return ExecuteMode.Define1;
-                    case "define2": return ExecuteMode.Define2;
-                    case "define3": return ExecuteMode.Define3;
-                    case "define4": return ExecuteMode.Define4;
-                    case "define5": return ExecuteMode.Define5;
-                    case "define6": return ExecuteMode.Define6;
-                    case "define7": return ExecuteMode.Define7;
-                    case "define8": return ExecuteMode.Define8;
+                    case ExecModes.Add: return ExecuteMode.Add;
+                    case ExecModes.Edit: return ExecuteMode.Edit;
+                    case ExecModes.Delete: return ExecuteMode.Delete;
+                    case ExecModes.View: return ExecuteMode.View;
+                    case ExecModes.Search: return ExecuteMode.Search;
+                    case ExecModes.List: return ExecuteMode.List;
+                    case ExecModes.History: return ExecuteMode.History;
+                    case ExecModes.Define1: return ExecuteMode.Define1;
+                    case ExecModes.Define2: return ExecuteMode.Define2;
+                    case ExecModes.Define3: return ExecuteMode.Define3;
+                    case ExecModes.Define4: return ExecuteMode.Define4;
+                    case ExecModes.Define5: return ExecuteMode.Define5;
+                    case ExecModes.Define6: return ExecuteMode.Define6;
+                    case ExecModes.Define7: return ExecuteMode.Define7;
+                    case ExecModes.Define8: return ExecuteMode.Define8;
                 }
                 return ExecuteMode.Nothing;
             }

@@ -102,7 +102,7 @@ namespace WELDAZO.Controller
             {
                 // Reads MenuID from the current request; when it is missing or empty, _Add ignores
                 // it and no MenuID is carried.
-                _Add("MenuID", CtrlPage.Current.Request["MenuID"]);
+                _Add(CtrlPage.MenuIDName, CtrlPage.Current.Request[CtrlPage.MenuIDName]);
             }
         }
         /// <summary>
