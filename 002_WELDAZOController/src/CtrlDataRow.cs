@@ -56,7 +56,7 @@ namespace WELDAZO.Controller
                         }
                     }
                     #endregion
-                    if (dr.Table.Columns[ColumnName].ReadOnly = true)
+                    if (dr.Table.Columns[ColumnName].ReadOnly)
                         dr.Table.Columns[ColumnName].ReadOnly = false;
                     //異動表身
                     DataSet _ds = dr.Table.DataSet;

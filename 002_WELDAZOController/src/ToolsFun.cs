@@ -128,7 +128,7 @@ namespace WELDAZO.Controller
                                                 Mm = DateAndTime.Now.Month;
                                             }
                                         }
-                                        catch (Exception e)
+                                        catch (Exception)
                                         {
                                             Mm = DateAndTime.Now.Month;
                                         }
@@ -180,7 +180,7 @@ namespace WELDAZO.Controller
                                                     Day = 31;
                                                 }
                                             }
-                                            catch (Exception e)
+                                            catch (Exception)
                                             {
                                                 Yyy = DateAndTime.Now.Year;
                                             }
@@ -204,7 +204,7 @@ namespace WELDAZO.Controller
                                                 Yyy = DateAndTime.Now.Year;
                                             }
                                         }
-                                        catch (Exception e)
+                                        catch (Exception)
                                         {
                                             Yyy = DateAndTime.Now.Year;
                                         }
@@ -237,7 +237,7 @@ namespace WELDAZO.Controller
                                                     Yyy = DateAndTime.Now.Year;
                                                 }
                                             }
-                                            catch (Exception e)
+                                            catch (Exception)
                                             {
                                                 Yyy = DateAndTime.Now.Year;
                                             }
@@ -260,7 +260,7 @@ namespace WELDAZO.Controller
                                                     Mm = DateAndTime.Now.Month;
                                                 }
                                             }
-                                            catch (Exception e)
+                                            catch (Exception)
                                             {
                                                 Mm = DateAndTime.Now.Month;
                                             }

@@ -294,11 +294,11 @@ namespace WELDAZO.Controller
             }
         }
 
-        [Obsolete("請改用 ToString()")]
         /// <summary>
         /// 取得網頁參數字串(網址後段 '?' 問號後面的部分)
         /// </summary>
         /// <returns>網頁參數字串(網址後段 '?' 問號後面的部分)</returns>
+        [Obsolete("請改用 ToString()")]
         public string GetWebParamsString()
         {
             return this.ToString();
@@ -366,10 +366,10 @@ namespace WELDAZO.Controller
             }
         }
 
-        [Obsolete("請改用 UseCurrent()")]
         /// <summary>
         /// 使用目前傳遞的網址參數
         /// </summary>
+        [Obsolete("請改用 UseCurrent()")]
         public void UseCurrentWebParameters()
         {
             // Same behaviour as UseCurrent.

@@ -91,7 +91,7 @@ namespace WELDAZO.ServerControl
         /// <summary>
         /// 鼠標移動到控制產生的說明
         /// </summary>
-        public string ToolTip
+        public new string ToolTip
         {
             get { return _tooltip; }
             set { _tooltip = value; }

@@ -44,7 +44,7 @@ namespace WELDAZO.ServerControl
             base.RenderControl(writer);
         }
         [System.ComponentModel.Description("數字或金額格式，須引用 jQuery 套件")]
-        public string Text
+        public new string Text
         {
             get
             {
