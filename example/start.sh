@@ -10,14 +10,14 @@ port="${WELDAZO_PORT:-8080}"
 fastcgi_port=9000
 db_port=14331
 
-dotnet build "$root/001_ServerControl/WELDAZO.ServerControl.csproj" -nologo -v q
+dotnet build "$root/WELDAZO.ServerControl/WELDAZO.ServerControl.csproj" -nologo -v q
 dotnet build "$root/stubs/SqlServerStandIn/SqlServerStandIn.csproj" -nologo -v q
 
 rm -rf "$run"
 mkdir -p "$run"/{client_body,fastcgi,proxy,uwsgi,scgi}
 cp -r "$root/example" "$run/site"
 mkdir -p "$run/site/bin"
-cp "$root"/001_ServerControl/bin/Debug/net48/WELDAZO.*.dll "$run/site/bin/"
+cp "$root"/WELDAZO.ServerControl/bin/Debug/net48/WELDAZO.*.dll "$run/site/bin/"
 if [ $# -gt 0 ]; then
     cp -r "$1"/. "$run/site/"
 fi
@@ -35,7 +35,7 @@ trap stop INT TERM EXIT
 
 export MONO_IOMAP=all
 mono "$root/stubs/SqlServerStandIn/bin/Debug/net48/SqlServerStandIn.exe" "$db_port" "$run/example.db" \
-    "$root/002_WELDAZOController/sql/sysMenuBase.sql" "$root/example/App_Data/example.sql" &
+    "$root/WELDAZO.Controller/sql/sysMenuBase.sql" "$root/example/App_Data/example.sql" &
 pids+=($!)
 fastcgi-mono-server4 /applications=/:"$run/site/" /socket=tcp:127.0.0.1:$fastcgi_port /printlog=false &
 pids+=($!)
